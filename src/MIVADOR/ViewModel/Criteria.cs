@@ -1,0 +1,193 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using System.IO;
+using WPFFramework;
+using NetworkResources;
+using System.Security;
+
+namespace MIVADOR.ViewModel
+{
+    public class Criteria :ModelBase, ICloneable
+    {
+        private ObservableTask<CriteriaInfo> _evaluatingPathInfo = new ObservableTask<CriteriaInfo>();
+        public ObservableTask<CriteriaInfo> EvaluatingPathInfo { get { return _evaluatingPathInfo; } }
+        private string _path;
+        private SecureString _credentialsPassword = new SecureString();
+        private string _pathUNC;
+        private string _credentialsUserName;
+        private static long GetDirectorySize(string path, out long files) {
+            long dirSize = -1;
+            path = path.Trim();
+            try
+            {
+                string searchPattern = "*.*";
+                // A wildcard is only honoured in the last segment: "C:\data\*.log" searches
+                // "C:\data\" recursively for "*.log".
+                if (path.Contains("*"))
+                {
+                    int l = path.LastIndexOf('\\');
+                    searchPattern = path.Substring(l + 1);
+                    path = path.Substring(0, l) + '\\';
+                }
+                string[] filePaths = Directory.GetFiles(path, searchPattern, SearchOption.AllDirectories);
+                files = filePaths.Length;
+                dirSize = 0;
+                FileInfo fi;
+                foreach (string filename in filePaths)
+                {
+                    fi = new FileInfo(filename);
+                    dirSize += fi.Length;
+                }
+
+            }
+            catch (Exception e)
+            {
+                Logger.Error(e);
+                // Access denial yields size -1 with zero files; any other error is rethrown to the
+                // caller.
+                if (e is UnauthorizedAccessException)
+                    files = 0;
+                else
+                    throw;
+            }
+            return dirSize;
+        }
+
+        #region ModelProperties
+        public string CredentialsUserName { get { return _credentialsUserName; } set { SetProperty(ref _credentialsUserName, value); OnPropertyChanged("IsValid"); } }
+        public SecureString CredentialsPassword { get { return _credentialsPassword; } set { SetProperty(ref _credentialsPassword, value); OnPropertyChanged("IsValid"); } }
+
+        /// <summary>
+        /// Blocks until path evaluation has finished; the result is null when the evaluated path
+        /// needs no credentials.
+        /// </summary>
+        public string CryptedCredentials { get { string ret = null; this._evaluatingPathInfo.ResultAsync.Wait(); if (_evaluatingPathInfo.Result.CredentialsRequired) {
+                MIVADOREngine.Instance.CryptCredentials(_credentialsUserName, SecureStringToString(_credentialsPassword), out ret); } return ret; } }
+        #endregion
+        #region Constructors
+        /// <summary>
+        /// Used only by Clone, which fills the fields directly without starting an evaluation.
+        /// </summary>
+        private Criteria() { }
+        public Criteria(string path)
+        {
+            Path = path;
+        }
+
+        #endregion
+        #region Properties
+        public string Path
+        {
+            get { return _path; }
+            set {
+                SetProperty(ref _path, value);
+                // Each assignment starts a new background evaluation; a running one is not
+                // cancelled, so the one that finishes last sets PathUNC and clears the
+                // credentials.
+                _evaluatingPathInfo.ResultAsync = Task.Run<CriteriaInfo>(() => { return EvaluatePath(value); });
+            }
+        }
+        public string PathUNC
+        {
+            get { return _pathUNC; }
+            private set { SetProperty(ref _pathUNC, value);
+            }
+        }
+
+        #endregion
+        #region Evaluator
+        /// <summary>
+        /// May rewrite path; the caller continues with the normalised value.
+        /// </summary>
+        private CriteriaInfo.PathInfo getBytes(ref string path)
+        {
+            CriteriaInfo.PathInfo ret = new CriteriaInfo.PathInfo();
+            long b = 0, files = 0;
+            ret.Exists = true;
+            try
+            {
+                if (path.Contains("*"))
+                {
+                    //La cuenta total es de la ruta completa
+                    b = GetDirectorySize(path, out files);
+                }
+                else
+                {
+                    FileAttributes attrs = File.GetAttributes(path);
+                    //detect whether its a directory or file
+                    if (attrs.HasFlag(FileAttributes.Directory))//Directorio
+                    {
+                        // Directories get a trailing backslash so GetDirectorySize and the root
+                        // split below see a directory path.
+                        path = path.EndsWith(@"\") ? path : path + @"\";
+                        b = GetDirectorySize(path, out files);
+                    }
+                    else//File
+                    {
+                        FileInfo fi = new FileInfo(path);
+                        b = fi.Length;
+                    }
+                }
+            }
+            catch (Exception e)
+            {
+                Logger.Error(e);
+                // Only a missing file marks the path as absent; other failures leave Exists true
+                // with zero bytes.
+                if (!String.IsNullOrEmpty(path) && e is FileNotFoundException)
+                    ret.Exists = false;
+            }
+            ret.Bytes = b;
+            ret.Files = files;
+            return ret;
+        }
+
+        private CriteriaInfo EvaluatePath(string path)
+        {
+            CriteriaInfo ret = new CriteriaInfo();
+            CriteriaInfo.PathInfo pathInfo = getBytes(ref path);
+            string ltr = string.Empty;
+            string rest = string.Empty;
+            if (path.Length > 0)
+            {
+                try
+                {
+                    ltr = System.IO.Path.GetPathRoot(path);
+                    rest = path.Substring(ltr.Length);
+                }
+                catch { };
+                string drive = ltr;
+                drive = drive.Replace(@"\", "");
+                //Si path es una ruta de red, o es una unidad de red mapeada se le pone la ruta completa en correspondiente
+                EnumResources enumResources = new EnumResources();
+                // Mapped drives are looked up by letter without backslash, for example "Z:"; the
+                // mapped share replaces the root and the rest of the path is appended.
+                if (enumResources.Data.TryGetValue(drive, out string pathUNC))
+                {
+                    path = pathUNC;
+                    if (path[path.Length - 1] != '\\') path += '\\';
+                    path += rest;
+                }
+            }
+            ret.SetInfo(pathInfo.Bytes, pathInfo.Files);
+            // Every new evaluation drops the stored user name and password, so credentials must be
+            // set after Path, not before.
+            _credentialsUserName = string.Empty;
+            _credentialsPassword.Clear();
+            PathUNC = path;
+            ret.Valid = pathInfo.Exists;
+            return ret;
+        }
+        #endregion
+        #region Implementación ICloneable
+        public object Clone()
+        {
+            // The clone shares the same SecureString instance, so clearing one clears both.
+            return new Criteria() { _path = this._path, _pathUNC = this._pathUNC,
+                _evaluatingPathInfo = (ObservableTask<CriteriaInfo>)(this._evaluatingPathInfo.Clone()), _credentialsUserName = this._credentialsUserName,
+                _credentialsPassword = this._credentialsPassword };
+        }
+        #endregion
+    }
+}
