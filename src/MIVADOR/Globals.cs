@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using Microsoft.Win32;
 using WPFFramework;
 
@@ -7,6 +8,20 @@ namespace MIVADOR
 {
     class Globals
     {
+        /// <summary>
+        /// Names of the colours kept in Properties.Resources.
+        /// </summary>
+        public enum ColorResourceString
+        {
+            TASKLIST_BACKCOLOR,
+            HEADER_BACKCOLOR
+        }
+
+        public static Color GetColorFromResource(ColorResourceString colorResource)
+        {
+            return ColorTranslator.FromHtml(Properties.Resources.ResourceManager.GetString(colorResource.ToString()));
+        }
+
         public static string ReadFromRegistry(string Path, string ValueName)
         {
             try

@@ -9,8 +9,6 @@ using System.Windows.Controls;
 using System.ComponentModel;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using Xceed;
-using Xceed.Wpf.Toolkit;
 using WPFFramework;
 
 namespace MIVADOR
@@ -115,9 +113,9 @@ namespace MIVADOR
         {
             try
             {
-                // Creates the COM server from its class id; a failure goes to the catch below, and
-                // no worker thread is started then.
-                EngineCOMServer = (calvalix.MIVADOREngine)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("46054429-8559-4586-AD88-57EC87266213")));
+                // Creates the server object (the COM class unless MIVADOR_ENGINE_SERVER names
+                // another); a failure goes to the catch below, and no worker thread is started then.
+                EngineCOMServer = CreateEngineServer();
                 EngineCommunication = MIVADOREngineCommunication.Instance;
 
                 _engineThread = new Thread(EngineCall);
@@ -138,6 +136,19 @@ namespace MIVADOR
                 ThreadExceptionDialog d = new ThreadExceptionDialog(ex);
                 d.Show();
             }
+        }
+
+        /// <summary>
+        /// Creates a server object: an instance of the type that the environment variable
+        /// MIVADOR_ENGINE_SERVER names (assembly-qualified), else the service's COM class.
+        /// </summary>
+        internal static calvalix.MIVADOREngine CreateEngineServer()
+        {
+            string serverType = Environment.GetEnvironmentVariable("MIVADOR_ENGINE_SERVER");
+            Type type = string.IsNullOrEmpty(serverType)
+                      ? Marshal.GetTypeFromCLSID(new Guid("46054429-8559-4586-AD88-57EC87266213"))
+                      : Type.GetType(serverType, true);
+            return (calvalix.MIVADOREngine)Activator.CreateInstance(type);
         }
 
         /// <summary>
@@ -169,7 +180,7 @@ namespace MIVADOR
             lock (MIVADOREngine.syncRoot)
             {
                 System.Windows.Forms.Cursor.Current = Cursors.WaitCursor;
-                EngineCOMServer = (calvalix.MIVADOREngine)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("46054429-8559-4586-AD88-57EC87266213")));
+                EngineCOMServer = CreateEngineServer();
                 EngineCommunication.Restart();
                 System.Windows.Forms.Cursor.Current = Cursors.Default;
             }

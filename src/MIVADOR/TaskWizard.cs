@@ -6,6 +6,7 @@ using System.Globalization;
 using System.IO;
 using System.Threading;
 using System.Windows.Forms;
+using Task = MIVADOR.Model.Task;
 
 
 namespace MIVADOR {
@@ -42,10 +43,10 @@ namespace MIVADOR {
             // count and order.
             pictureBox1.StepsText.Add(tb.Text);
 			}
-      pictureBox1.StepsImages.Add(Resources.header_wizard_a);
-      pictureBox1.StepsImages.Add(Resources.header_wizard_b);
-      pictureBox1.StepsImages.Add(Resources.header_wizard_c);
-      pictureBox1.StepsImages.Add(Resources.header_wizard_d);
+      pictureBox1.StepsImages.Add(Properties.Resources.header_wizard_a);
+      pictureBox1.StepsImages.Add(Properties.Resources.header_wizard_b);
+      pictureBox1.StepsImages.Add(Properties.Resources.header_wizard_c);
+      pictureBox1.StepsImages.Add(Properties.Resources.header_wizard_d);
 
       // Lets an already complete task be finished from the first tab.
       btnEnd.Enabled = theTask.IsValid();
@@ -73,7 +74,7 @@ namespace MIVADOR {
 
         // Set the Icon
         //
-        this.Icon = Resources.MIVADOR;
+        this.Icon = Properties.Resources.MIVADOR;
         this.BackColor = Globals.GetColorFromResource(Globals.ColorResourceString.TASKLIST_BACKCOLOR);
 
         pictureBox1.BackColor = Globals.GetColorFromResource(Globals.ColorResourceString.HEADER_BACKCOLOR);
@@ -196,7 +197,7 @@ namespace MIVADOR {
         //
         if (!needCredentials )
         {
-          string strPath = theTask.strDeviceId;
+          string strPath = theTask.deviceInfo.strDeviceId;
           // An empty strDeviceId makes this index throw. The outer catch shows the message and the
           // wizard still closes with OK.
           if (strPath[strPath.Length - 1] != '\\')
@@ -211,7 +212,7 @@ namespace MIVADOR {
           if (mivaDorEngine.CredentialsRequiredForThisDevice(strPath, (int)MIVADOREngine.FALSE))
           {
             // The dialog shows the readable description, not the path that was tested.
-            sDevice = theTask.strDeviceDescription;
+            sDevice = theTask.deviceInfo.strDeviceDescription;
             needCredentials = true;
           }
         }
@@ -454,14 +455,14 @@ namespace MIVADOR {
         // was checked
         //
         if (DialogResult.Yes == MessageBox.Show(
-            Resources.IDS_WARNING_ROOT_SYNC,
-            Resources.IDS_APP_TITLE, MessageBoxButtons.YesNo))
+            Properties.Resources.IDS_WARNING_ROOT_SYNC,
+            Properties.Resources.IDS_APP_TITLE, MessageBoxButtons.YesNo))
         {
           theTask.usInstructionParameter |= (UInt16)Task.InstructionParameters.ParameterUseSubFolder;
 
-          string strResource = Resources.IDS_AUTOMATICFOLDEREXTENSIONNAME;
+          string strResource = Properties.Resources.IDS_AUTOMATICFOLDEREXTENSIONNAME;
 
-          string strPath = theTask.strDeviceId;
+          string strPath = theTask.deviceInfo.strDeviceId;
           if (strPath[strPath.Length - 1] != '\\')
           {
             strPath += "\\";
@@ -474,12 +475,12 @@ namespace MIVADOR {
           {
             for (int i = 1; (i < 1000) && File.Exists(strPath); i++)
             {
-              strPath = theTask.strDeviceId;
+              strPath = theTask.deviceInfo.strDeviceId;
               if (strPath[strPath.Length - 1] != '\\')
               {
                 strPath += "\\";
               }
-              strResource = Resources.IDS_AUTOMATICFOLDEREXTENSIONNAME;
+              strResource = Properties.Resources.IDS_AUTOMATICFOLDEREXTENSIONNAME;
               strResource += i.ToString();
 
               strPath += strResource;
@@ -586,7 +587,7 @@ namespace MIVADOR {
       string strPath;
 
       FolderBrowserDialog dlg = new FolderBrowserDialog();
-      dlg.Description = Resources.IDS_CHOOSE_DIRECTORY;
+      dlg.Description = Properties.Resources.IDS_CHOOSE_DIRECTORY;
 
       if (dlg.ShowDialog() == DialogResult.OK)
       {
@@ -789,7 +790,7 @@ namespace MIVADOR {
            tbSubFolder.Text = theTask.strPathExtension;
        }
 
-       tbTargetPath.Text = theTask.strDeviceDescription;
+       tbTargetPath.Text = theTask.deviceInfo.strDeviceDescription;
 
        // The target itself is stored by tbTargetPath_Leave, not when the tab is left.
        btnNext.Enabled = (tbTargetPath.Text.Length > 0);
@@ -822,7 +823,7 @@ namespace MIVADOR {
     private void btnBrowseTargetClick(object sender, EventArgs e)
     {
       FolderBrowserDialog dlg = new FolderBrowserDialog();
-      dlg.Description = Resources.IDS_CHOOSE_DRIVE;
+      dlg.Description = Properties.Resources.IDS_CHOOSE_DRIVE;
 
       if (dlg.ShowDialog() == DialogResult.OK)
       {
@@ -894,7 +895,7 @@ namespace MIVADOR {
 
       // After processing, the text is set to the stored description, so leaving again without a
       // change does nothing.
-      if(  tbTargetPath.Text != theTask.strDeviceDescription )
+      if(  tbTargetPath.Text != theTask.deviceInfo.strDeviceDescription )
       {
         // Process the path only if the target is located on this computer
         //
@@ -934,10 +935,10 @@ namespace MIVADOR {
               sDeviceName += networkDrive;
               sDeviceName += ")";
 
-              theTask.strDeviceId = unc;
-              theTask.strDeviceDescription = sDeviceName;
-              theTask.ullDeviceOffset = 0;
-              tbTargetPath.Text = theTask.strDeviceDescription;
+              theTask.deviceInfo.strDeviceId = unc;
+              theTask.deviceInfo.strDeviceDescription = sDeviceName;
+              theTask.deviceInfo.ullDeviceOffset = 0;
+              tbTargetPath.Text = theTask.deviceInfo.strDeviceDescription;
             }
 
             // Check the device, if not a network drive was choosed
@@ -946,22 +947,23 @@ namespace MIVADOR {
             {
               MIVADOREngine mivaDorEngine = MIVADOREngine.Instance;
 
-              if (mivaDorEngine.GetDeviceInformation(tbTargetPath.Text, out sDeviceName, out sDeviceDescription, out ulDeviceOffset))
+              if (mivaDorEngine.GetDeviceInformation(tbTargetPath.Text, out sDeviceName, out sDeviceDescription, out ulDeviceOffset, out int iDeviceFlags))
               {
-                theTask.strDeviceId = sDeviceName;
-                theTask.strDeviceDescription = sDeviceDescription;
-                theTask.ullDeviceOffset = ulDeviceOffset;
+                theTask.deviceInfo.strDeviceId = sDeviceName;
+                theTask.deviceInfo.strDeviceDescription = sDeviceDescription;
+                theTask.deviceInfo.ullDeviceOffset = ulDeviceOffset;
+                theTask.deviceInfo.iDeviceFlags = (Task.DeviceInformation.DeviceFlags)iDeviceFlags;
               }
               else
               {
                 // Without device information the typed path serves as both id and description.
-                theTask.strDeviceDescription = tbTargetPath.Text;
-                theTask.strDeviceId = theTask.strDeviceDescription;
+                theTask.deviceInfo.strDeviceDescription = tbTargetPath.Text;
+                theTask.deviceInfo.strDeviceId = theTask.deviceInfo.strDeviceDescription;
               }
 
               // Render device correctly in textbox
               //
-              tbTargetPath.Text = theTask.strDeviceDescription;
+              tbTargetPath.Text = theTask.deviceInfo.strDeviceDescription;
             }
           }
           // Ensure correct rendering of all task params
@@ -1066,20 +1068,20 @@ namespace MIVADOR {
 
       #region Weekdays
       // Boxes are only ticked here, never cleared.
-      if ((theTask.usWeekday & (UInt16)Task.Weekday.WdSunday) != 0) chkSunday.Checked = true;
-      if ((theTask.usWeekday & (UInt16)Task.Weekday.WdMonday) != 0) chkMonday.Checked = true;
-      if ((theTask.usWeekday & (UInt16)Task.Weekday.WdTuesday) != 0) chkTuesday.Checked = true;
-      if ((theTask.usWeekday & (UInt16)Task.Weekday.WdWednesday) != 0) chkWednesday.Checked = true;
-      if ((theTask.usWeekday & (UInt16)Task.Weekday.WdThursday) != 0) chkThursday.Checked = true;
-      if ((theTask.usWeekday & (UInt16)Task.Weekday.WdFriday) != 0) chkFriday.Checked = true;
-      if ((theTask.usWeekday & (UInt16)Task.Weekday.WdSaturday) != 0) chkSaturday.Checked = true;
+      if ((theTask.usWeekday & (UInt16)Task.Weekday.Weekday_Sunday) != 0) chkSunday.Checked = true;
+      if ((theTask.usWeekday & (UInt16)Task.Weekday.Weekday_Monday) != 0) chkMonday.Checked = true;
+      if ((theTask.usWeekday & (UInt16)Task.Weekday.Weekday_Tuesday) != 0) chkTuesday.Checked = true;
+      if ((theTask.usWeekday & (UInt16)Task.Weekday.Weekday_Wednesday) != 0) chkWednesday.Checked = true;
+      if ((theTask.usWeekday & (UInt16)Task.Weekday.Weekday_Thursday) != 0) chkThursday.Checked = true;
+      if ((theTask.usWeekday & (UInt16)Task.Weekday.Weekday_Friday) != 0) chkFriday.Checked = true;
+      if ((theTask.usWeekday & (UInt16)Task.Weekday.Weekday_Saturday) != 0) chkSaturday.Checked = true;
       #endregion
 
       #region Plug and Play
       MIVADOREngine mivaDorEngine = MIVADOREngine.Instance;
 
       // Plug-in starts are offered only for a removable target device.
-      if (mivaDorEngine.IsRemovableDevice(theTask.strDeviceId))
+      if (mivaDorEngine.IsRemovableDevice(theTask.deviceInfo.strDeviceId, out _))
       {
         rdBtnPlugIn.Enabled = true;
       }
@@ -1171,13 +1173,13 @@ namespace MIVADOR {
       theTask.usWeekday = 0;
 
       // Days are stored from the checkboxes in every mode, even while they are hidden.
-      if (chkSunday.Checked) theTask.usWeekday |= (UInt16)Task.Weekday.WdSunday;
-      if (chkMonday.Checked) theTask.usWeekday |= (UInt16)Task.Weekday.WdMonday;
-      if (chkTuesday.Checked) theTask.usWeekday |= (UInt16)Task.Weekday.WdTuesday;
-      if (chkWednesday.Checked) theTask.usWeekday |= (UInt16)Task.Weekday.WdWednesday;
-      if (chkThursday.Checked) theTask.usWeekday |= (UInt16)Task.Weekday.WdThursday;
-      if (chkFriday.Checked) theTask.usWeekday |= (UInt16)Task.Weekday.WdFriday;
-      if (chkSaturday.Checked) theTask.usWeekday |= (UInt16)Task.Weekday.WdSaturday;
+      if (chkSunday.Checked) theTask.usWeekday |= (UInt16)Task.Weekday.Weekday_Sunday;
+      if (chkMonday.Checked) theTask.usWeekday |= (UInt16)Task.Weekday.Weekday_Monday;
+      if (chkTuesday.Checked) theTask.usWeekday |= (UInt16)Task.Weekday.Weekday_Tuesday;
+      if (chkWednesday.Checked) theTask.usWeekday |= (UInt16)Task.Weekday.Weekday_Wednesday;
+      if (chkThursday.Checked) theTask.usWeekday |= (UInt16)Task.Weekday.Weekday_Thursday;
+      if (chkFriday.Checked) theTask.usWeekday |= (UInt16)Task.Weekday.Weekday_Friday;
+      if (chkSaturday.Checked) theTask.usWeekday |= (UInt16)Task.Weekday.Weekday_Saturday;
       #endregion
 
       CheckFinishedButton();
@@ -1240,8 +1242,8 @@ namespace MIVADOR {
 
       // Only the daily and weekly handlers set these texts, from resources in the current UI
       // culture.
-      labelRecurEvery.Text = Resources.IDS_RECUR_DAY;
-      labelRecureEntitiy.Text = Resources.IDS_RECUR_DAY_ENTITY;
+      labelRecurEvery.Text = Properties.Resources.IDS_RECUR_DAY;
+      labelRecureEntitiy.Text = Properties.Resources.IDS_RECUR_DAY_ENTITY;
     }
 
     private void rdBtnWeekly_CheckedChanged(object sender, EventArgs e)
@@ -1267,8 +1269,8 @@ namespace MIVADOR {
       nrUpDownMinutes.Hide();
       labelMinutes.Hide();
 
-      labelRecurEvery.Text = Resources.IDS_RECUR_WEEK;
-      labelRecureEntitiy.Text = Resources.IDS_RECUR_WEEK_ENTITY;
+      labelRecurEvery.Text = Properties.Resources.IDS_RECUR_WEEK;
+      labelRecureEntitiy.Text = Properties.Resources.IDS_RECUR_WEEK_ENTITY;
     }
 
 		private void rdBtnPlugIn_CheckedChanged(object sender, EventArgs e)

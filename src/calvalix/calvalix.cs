@@ -115,6 +115,87 @@ namespace calvalix
 		public uint dwResult;
 	}
 
+	// calvalix._SYSTEMTIME
+	[StructLayout(LayoutKind.Sequential, Pack = 2), TypeIdentifier("A5E2918C-CE4A-4EB4-891E-5E3D1C39EFF1", "calvalix._SYSTEMTIME")]
+	public struct _SYSTEMTIME
+	{
+		public ushort wYear;
+
+		public ushort wMonth;
+
+		public ushort wDayOfWeek;
+
+		public ushort wDay;
+
+		public ushort wHour;
+
+		public ushort wMinute;
+
+		public ushort wSecond;
+
+		public ushort wMilliseconds;
+	}
+
+	// calvalix._ICallbackEvent_CallbackEventHandler
+	/// <summary>
+	/// The handler of the service's Callback event; it takes the parameters of
+	/// _ICallbackEvent.Callback.
+	/// </summary>
+	[TypeIdentifier("A5E2918C-CE4A-4EB4-891E-5E3D1C39EFF1", "calvalix._ICallbackEvent_CallbackEventHandler")]
+	public delegate void _ICallbackEvent_CallbackEventHandler(uint dwReason, uint dwProcessingStatus, string pwszMessageString, ref int pCallbackResult);
+
+	// calvalix.MIVADOREngine
+	/// <summary>
+	/// The service's interface. Every method reports its status in its last out parameter, except
+	/// RunTask, which hands back the run's result as its cookie.
+	/// </summary>
+	[TypeIdentifier("A5E2918C-CE4A-4EB4-891E-5E3D1C39EFF1", "calvalix.MIVADOREngine")]
+	public interface MIVADOREngine
+	{
+		void IsRemovableDevice([In, MarshalAs(UnmanagedType.BStr)] string pwszDeviceName, out int piIsRemovable, out uint pdwResult);
+
+		void RequiresCredentialsForDevice([In, MarshalAs(UnmanagedType.BStr)] string pwszDeviceName, [In] int iOnlyReadAccess, out int piNeedsCredentials, out uint pdwResult);
+
+		void CryptCredentials([In, MarshalAs(UnmanagedType.BStr)] string pwszUserName, [In, MarshalAs(UnmanagedType.BStr)] string pwszPassword, [MarshalAs(UnmanagedType.BStr)] out string ppwszCryptedCredentials, out uint pdwResult);
+
+		void DecryptCredentials([In, MarshalAs(UnmanagedType.BStr)] string pwszCryptedCredentials, [MarshalAs(UnmanagedType.BStr)] out string ppwszUserName, [MarshalAs(UnmanagedType.BStr)] out string ppwszPassword, out uint pdwResult);
+
+		void CheckCredentialsForDevice([In, MarshalAs(UnmanagedType.BStr)] string pwszDeviceName, [In] int iOnlyReadAccess, [In, MarshalAs(UnmanagedType.BStr)] string pwszUserName, [In, MarshalAs(UnmanagedType.BStr)] string pwszPassword, out uint pdwResult);
+
+		void GetTaskCount(out int piTaskCount, out uint pdwResult);
+
+		void GetTask([In] int iIndex, out TaskData psTask, out uint pdwResult);
+
+		void DeleteTask([In] Guid sTaskId, out uint pdwResult);
+
+		void SaveTask([In, Out] ref TaskData psTask, [MarshalAs(UnmanagedType.BStr)] out string ppwszSourceInformation, out uint pdwResult);
+
+		void GetLastReport([In] Guid sTaskId, out ReportData psReport, out uint pdwResult);
+
+		void GetLastTaskResult([In] Guid sTaskId, out TaskResultData psTaskResult, out uint pdwResult);
+
+		void GetDeviceInformation([In, MarshalAs(UnmanagedType.BStr)] string pwszPath, [MarshalAs(UnmanagedType.BStr)] out string ppwszDeviceId, [MarshalAs(UnmanagedType.BStr)] out string ppwszDeviceDescription, out ulong pullDeviceOffset, out int piDeviceFlags, out uint pdwResult);
+
+		void GetDeviceName([In, MarshalAs(UnmanagedType.BStr)] string pwszDeviceId, [In] ulong ullDeviceOffset, [MarshalAs(UnmanagedType.BStr)] out string ppwszDeviceName, out uint pdwResult);
+
+		void StartTaskResultSession([In] Guid sTaskId, out int piSession, out int piTaskResultCount, out uint pdwResult);
+
+		void GetTaskResult([In] Guid sTaskId, [In] int iSession, [In] int iIndex, out TaskResultData psTaskResult, out uint pdwResult);
+
+		void FinishTaskResultSession([In] int iSession, out uint pdwResult);
+
+		void DeleteReportsFromTask([In] Guid sTaskId, out uint pdwResult);
+
+		void CallbackTest(out uint pdwResult);
+
+		void RunTask([In] Guid sTaskId, out uint pdwCookie);
+
+		/// <summary>
+		/// Raised by the service with each status message; pCallbackResult carries the answer back.
+		/// </summary>
+		event _ICallbackEvent_CallbackEventHandler Callback;
+	}
+
 	// calvalix._ICallbackEvent
 	[ComImport, TypeIdentifier, Guid("6B32123B-51DA-40AD-B67E-FDA6240C5998")]
 	public interface _ICallbackEvent
@@ -155,6 +236,8 @@ namespace calvalix
 
 		TaskFinished,
 
-		DevicePluggedInEvent
+		DevicePluggedInEvent,
+
+		SyncingEnd
 	}
 }

@@ -5,6 +5,7 @@ using System.IO;
 using WPFFramework;
 using NetworkResources;
 using System.Security;
+using System.Runtime.InteropServices;
 
 namespace MIVADOR.ViewModel
 {
@@ -65,6 +66,18 @@ namespace MIVADOR.ViewModel
         public string CryptedCredentials { get { string ret = null; this._evaluatingPathInfo.ResultAsync.Wait(); if (_evaluatingPathInfo.Result.CredentialsRequired) {
                 MIVADOREngine.Instance.CryptCredentials(_credentialsUserName, SecureStringToString(_credentialsPassword), out ret); } return ret; } }
         #endregion
+        private static string SecureStringToString(SecureString value)
+        {
+            IntPtr text = Marshal.SecureStringToGlobalAllocUnicode(value);
+            try
+            {
+                return Marshal.PtrToStringUni(text);
+            }
+            finally
+            {
+                Marshal.ZeroFreeGlobalAllocUnicode(text);
+            }
+        }
         #region Constructors
         /// <summary>
         /// Used only by Clone, which fills the fields directly without starting an evaluation.

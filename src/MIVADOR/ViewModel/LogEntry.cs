@@ -3,7 +3,6 @@ using System.Text;
 using System.Windows.Threading;
 using calvalix;
 using WPFFramework;
-using ooabitl;
 using System.Runtime.InteropServices;
 using MIVADOR.Resources;
 

@@ -1,7 +1,6 @@
 using System;
 using WPFFramework;
 using System.Threading;
-using ooabitl;
 using System.Windows;
 using MIVADOR.Resources;
 

@@ -6,9 +6,9 @@ namespace MIVADOR.ViewModel
     using System.Linq;
     using System.Windows;
     using System.Windows.Shell;
-    using Hardcodet.Wpf.TaskbarNotification;
     using MIVADOR.ViewModel.Converters;
     using calvalix;
+    using MIVADOREngine = MIVADOR.MIVADOREngine;
     using WPFFramework;
 
     /// <summary>
@@ -354,12 +354,12 @@ namespace MIVADOR.ViewModel
                 return;
             }
 
-            switch (message.Reason)
+            switch ((_StatusMessage)message.Reason)
             {
                 case _StatusMessage.TaskStart:
                     {
                         // A fresh run starts at 0% with an indeterminate bar until the first
-                        // DataProcessed message reports an amount.
+                        // CopyDataProgress message reports an amount.
                         RunProgress = 0;
                         RunProgressState = TaskbarItemProgressState.Indeterminate;
 
@@ -375,12 +375,12 @@ namespace MIVADOR.ViewModel
                     }
                     break;
 
-                case _StatusMessage.DeviceAction:
+                case _StatusMessage.DevicePluggedInEvent:
                     _statusInternal.EntryType = LogEntry.LogEntryType.Status;
                     _statusInternal.Message = Resources.Strings.IDS_TASK_STATUS_DEVICE_PLUGIN;
                     break;
 
-                case _StatusMessage.WaitForEvent:
+                case _StatusMessage.WaitForDevice:
                     _statusInternal.EntryType = LogEntry.LogEntryType.Status;
                     _statusInternal.Message = Resources.Strings.IDS_TASK_STATUS_WAITING_FOR_DEVICE;
                     RunProgressState = TaskbarItemProgressState.Indeterminate;
@@ -392,7 +392,7 @@ namespace MIVADOR.ViewModel
                     RunProgressState = TaskbarItemProgressState.Indeterminate;
                     break;
 
-                case _StatusMessage.DataProcessed:
+                case _StatusMessage.CopyDataProgress:
                     RunProgress = message.ProcessingStatus;
                     RunProgressState = TaskbarItemProgressState.Normal;
                     _statusInternal.EntryType = LogEntry.LogEntryType.Status;
@@ -401,7 +401,7 @@ namespace MIVADOR.ViewModel
                     _statusInternal.Message = string.Format(Resources.Strings.IDS_TASK_STATUS_COPYING, RunProgress);
                     break;
 
-                case _StatusMessage.SyncingStart:
+                case _StatusMessage.SyncDeleteProgress:
                     RunProgress = 0;
                     RunProgressState = TaskbarItemProgressState.Indeterminate;
                     _statusInternal.EntryType = LogEntry.LogEntryType.Status;
@@ -416,7 +416,7 @@ namespace MIVADOR.ViewModel
 
                 // Handled as the end of a run: resets progress and flags, refreshes the default
                 // text and history, and removes the running status.
-                case _StatusMessage.TaskError:
+                case _StatusMessage.TaskFinished:
                     RunProgress = 0;
                     RunProgressState = TaskbarItemProgressState.None;
 
@@ -553,7 +553,7 @@ namespace MIVADOR.ViewModel
         {
             IsCancelling = true;
 
-            // The cancel flag is only reset by the end of Run or by a TaskError message.
+            // The cancel flag is only reset by the end of Run or by a TaskFinished message.
             MIVADOREngineCommunication.Instance.NotifyCancelEvent();
 
             LogEntry entry = new LogEntry();

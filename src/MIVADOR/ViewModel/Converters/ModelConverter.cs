@@ -1,7 +1,7 @@
 using System;
 using System.Globalization;
 using MIVADOR.Resources;
-using MIVADOR.Model.Task;
+using static MIVADOR.Model.Task;
 using WPFFramework;
 
 namespace MIVADOR.ViewModel.Converters
