@@ -27,9 +27,9 @@ namespace MIVADOR.ViewModel
                 // "C:\data\" recursively for "*.log".
                 if (path.Contains("*"))
                 {
-                    int l = path.LastIndexOf('\\');
+                    int l = path.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
                     searchPattern = path.Substring(l + 1);
-                    path = path.Substring(0, l) + '\\';
+                    path = path.Substring(0, l) + System.IO.Path.DirectorySeparatorChar;
                 }
                 string[] filePaths = Directory.GetFiles(path, searchPattern, SearchOption.AllDirectories);
                 files = filePaths.Length;
@@ -131,9 +131,9 @@ namespace MIVADOR.ViewModel
                     //detect whether its a directory or file
                     if (attrs.HasFlag(FileAttributes.Directory))//Directorio
                     {
-                        // Directories get a trailing backslash so GetDirectorySize and the root
+                        // Directories get a trailing separator so GetDirectorySize and the root
                         // split below see a directory path.
-                        path = path.EndsWith(@"\") ? path : path + @"\";
+                        path = path.EndsWith(System.IO.Path.DirectorySeparatorChar.ToString()) ? path : path + System.IO.Path.DirectorySeparatorChar;
                         b = GetDirectorySize(path, out files);
                     }
                     else//File
