@@ -57,13 +57,15 @@ namespace MIVADOR
 
         public void RemoveAll()
         {
-            foreach (EmbeddedControl embedded in _embeddedControls)
+            // Removing a focused control moves the focus, which may call back into this list.
+            List<EmbeddedControl> removed = new List<EmbeddedControl>(_embeddedControls);
+            _embeddedControls.Clear();
+            Items.Clear();
+            foreach (EmbeddedControl embedded in removed)
             {
                 Controls.Remove(embedded.Control);
                 embedded.Control.Dispose();
             }
-            _embeddedControls.Clear();
-            Items.Clear();
         }
 
         public void ShowVerticalScrollBar(bool show)

@@ -12,7 +12,7 @@ namespace MIVADOR
         /// task, and OK saves it in the service.
         /// </summary>
         [STAThread]
-        static void Main(string[] args)
+        public static void Main(string[] args)
         {
             if (args.Length > 0 && args[0] == "/Sv")
             {

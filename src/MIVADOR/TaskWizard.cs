@@ -17,6 +17,13 @@ namespace MIVADOR {
     /// its rows unless this is 0. SetSelectedIndex does not update it.
     /// </summary>
     int PreviousSelectedIndex;
+
+    /// <summary>
+    /// The tab page whose Enter was handled last, until that page is left. Mono raises a page's
+    /// Enter again when the focus moves between the page's own controls; that must not reload the
+    /// page from theTask, which its Leave handler has not updated yet.
+    /// </summary>
+    TabPage enteredTab;
     public Task theTask { get; set; }
 
 		/// <summary>
@@ -42,6 +49,7 @@ namespace MIVADOR {
             // One header step per tab page, in tab order. The four images below must match that
             // count and order.
             pictureBox1.StepsText.Add(tb.Text);
+            tb.Leave += (sender, e) => enteredTab = null;
 			}
       pictureBox1.StepsImages.Add(Properties.Resources.header_wizard_a);
       pictureBox1.StepsImages.Add(Properties.Resources.header_wizard_b);
@@ -296,6 +304,8 @@ namespace MIVADOR {
 
     private void EnterActionTab( object sender,  EventArgs e )
     {
+      if (!ArrivingAtTab(sender)) return;
+
       #region Init "advanced" scripts controls
       // The advanced box is ticked whenever any pre or post command is stored.
       if (theTask.lPreCommands.Count == 0 && theTask.lPostCommands.Count == 0)
@@ -494,8 +504,18 @@ namespace MIVADOR {
       }
     }
 
+    private bool ArrivingAtTab(object tab)
+    {
+      if (tab == enteredTab)
+        return false;
+      enteredTab = (TabPage)tab;
+      return true;
+    }
+
     private void EnterSourceTab(object sender, EventArgs e)
     {
+      if (!ArrivingAtTab(sender)) return;
+
       // Rows are rebuilt from lCriterias only on the first visit or when arriving from another
       // tab.
       if ( PreviousSelectedIndex != 0 )
@@ -762,6 +782,8 @@ namespace MIVADOR {
     /// </summary>
     private void EnterTargetTab(object sender, EventArgs e)
     {
+       if (!ArrivingAtTab(sender)) return;
+
        // display parameters from the task in the input controls
        //
        if (theTask.usInstructionParameter == 0)
@@ -994,6 +1016,8 @@ namespace MIVADOR {
 
     private void EnterTriggerTab(object sender, EventArgs e)
 		{
+      if (!ArrivingAtTab(sender)) return;
+
       switch (theTask.enStartEvent)
       {
       case Task.StartEvent.SchedulingOnce:

@@ -4,7 +4,7 @@ using calvalix;
 namespace calvalix
 {
 	// calvalix.ReportData
-	[StructLayout(LayoutKind.Sequential, Pack = 8), TypeIdentifier("A5E2918C-CE4A-4EB4-891E-5E3D1C39EFF1", "calvalix.ReportData")]
+	[StructLayout(LayoutKind.Sequential, Pack = 8)]
 	public struct ReportData
 	{
 		/// <summary>
@@ -29,7 +29,7 @@ namespace calvalix
 	}
 
 	// calvalix.StringListMapDataEntry
-	[StructLayout(LayoutKind.Sequential, Pack = 4), TypeIdentifier("A5E2918C-CE4A-4EB4-891E-5E3D1C39EFF1", "calvalix.StringListMapDataEntry")]
+	[StructLayout(LayoutKind.Sequential, Pack = 4)]
 	public struct StringListMapDataEntry
 	{
 		[MarshalAs(UnmanagedType.BStr)]
@@ -40,7 +40,7 @@ namespace calvalix
 	}
 
 	// calvalix.TaskData
-	[StructLayout(LayoutKind.Sequential, Pack = 8), TypeIdentifier("A5E2918C-CE4A-4EB4-891E-5E3D1C39EFF1", "calvalix.TaskData")]
+	[StructLayout(LayoutKind.Sequential, Pack = 8)]
 	public struct TaskData
 	{
 		public Guid sTaskId;
@@ -104,7 +104,7 @@ namespace calvalix
 	}
 
 	// calvalix.TaskResultData
-	[StructLayout(LayoutKind.Sequential, Pack = 4), TypeIdentifier("A5E2918C-CE4A-4EB4-891E-5E3D1C39EFF1", "calvalix.TaskResultData")]
+	[StructLayout(LayoutKind.Sequential, Pack = 4)]
 	public struct TaskResultData
 	{
 		public _SYSTEMTIME sTimeStamp;
@@ -116,7 +116,7 @@ namespace calvalix
 	}
 
 	// calvalix._SYSTEMTIME
-	[StructLayout(LayoutKind.Sequential, Pack = 2), TypeIdentifier("A5E2918C-CE4A-4EB4-891E-5E3D1C39EFF1", "calvalix._SYSTEMTIME")]
+	[StructLayout(LayoutKind.Sequential, Pack = 2)]
 	public struct _SYSTEMTIME
 	{
 		public ushort wYear;
@@ -141,7 +141,6 @@ namespace calvalix
 	/// The handler of the service's Callback event; it takes the parameters of
 	/// _ICallbackEvent.Callback.
 	/// </summary>
-	[TypeIdentifier("A5E2918C-CE4A-4EB4-891E-5E3D1C39EFF1", "calvalix._ICallbackEvent_CallbackEventHandler")]
 	public delegate void _ICallbackEvent_CallbackEventHandler(uint dwReason, uint dwProcessingStatus, string pwszMessageString, ref int pCallbackResult);
 
 	// calvalix.MIVADOREngine
@@ -149,7 +148,6 @@ namespace calvalix
 	/// The service's interface. Every method reports its status in its last out parameter, except
 	/// RunTask, which hands back the run's result as its cookie.
 	/// </summary>
-	[TypeIdentifier("A5E2918C-CE4A-4EB4-891E-5E3D1C39EFF1", "calvalix.MIVADOREngine")]
 	public interface MIVADOREngine
 	{
 		void IsRemovableDevice([In, MarshalAs(UnmanagedType.BStr)] string pwszDeviceName, out int piIsRemovable, out uint pdwResult);
@@ -197,7 +195,7 @@ namespace calvalix
 	}
 
 	// calvalix._ICallbackEvent
-	[ComImport, TypeIdentifier, Guid("6B32123B-51DA-40AD-B67E-FDA6240C5998")]
+	[ComImport, Guid("6B32123B-51DA-40AD-B67E-FDA6240C5998")]
 	public interface _ICallbackEvent
 	{
 		/// <summary>
@@ -209,7 +207,6 @@ namespace calvalix
 	}
 
 	// calvalix._StatusMessage
-	[TypeIdentifier("A5E2918C-CE4A-4EB4-891E-5E3D1C39EFF1", "calvalix._StatusMessage")]
 	public enum _StatusMessage
 	{
 		ShouldBeCanceled = 1,
