@@ -99,6 +99,10 @@ namespace MIVADOR.Tests
             Model.Task.HotPlugDeviceInfo missing = await engine.IsRemovableDeviceAsync(Path.Combine(folder, "missing"));
             Assert.False(missing.IsPluggedIn);
 
+            Assert.True(engine.CredentialsRequiredForThisDevice(@"\\server\share", (int)MIVADOREngine.TRUE));
+            Assert.False(engine.CredentialsRequiredForThisDevice(folder, (int)MIVADOREngine.TRUE));
+            Assert.True(engine.CheckCredentialsForThisDevice(@"\\server\share", (int)MIVADOREngine.TRUE, "user", "pass word"));
+            Assert.False(engine.CheckCredentialsForThisDevice(@"\\server\share", (int)MIVADOREngine.TRUE, "", ""));
             engine.CryptCredentials("user", "pass word", out string crypted);
             Assert.NotEqual("", crypted);
             engine.DecryptCredentials(crypted, out string user, out string password);
