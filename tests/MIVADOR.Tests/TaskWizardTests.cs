@@ -1,4 +1,6 @@
+using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
@@ -33,6 +35,60 @@ namespace MIVADOR.Tests
             Application.DoEvents();
         }
 
+        /// <summary>
+        /// Fills the four tabs for one source and one target and ends with Finish, which closes
+        /// the wizard. While Finish runs, answerCredentials may answer the Credentials dialog.
+        /// </summary>
+        private static TaskWizard Walk(Model.Task task, string source, string target, Action<Credentials> answerCredentials = null)
+        {
+            // The wizard's controls put in a context of their own for awaits on this thread, and
+            // here no message loop runs it.
+            SynchronizationContext testContext = SynchronizationContext.Current;
+            TaskWizard wizard = new TaskWizard(ref task);
+            wizard.Show();
+            Application.DoEvents();
+
+            Click(wizard, "btnAddSource");
+            TextBox row = (TextBox)Control<ListViewEx>(wizard, "listViewSource").GetEmbeddedControl(0, 0);
+            row.Text = source;
+            Leave(wizard, row);
+            Assert.True(Control<Button>(wizard, "btnNext").Enabled);
+            Click(wizard, "btnNext");
+
+            TextBox targetPath = Control<TextBox>(wizard, "tbTargetPath");
+            targetPath.Text = target;
+            Leave(wizard, targetPath);
+            Assert.Equal(target.Substring(1), Control<TextBox>(wizard, "tbSubFolder").Text);
+            Click(wizard, "btnNext");
+
+            Control<RadioButton>(wizard, "rdbtnAddSource").Checked = true;
+            Click(wizard, "btnNext");
+
+            Control<RadioButton>(wizard, "rdBtnWeekly").Checked = true;
+            Control<CheckBox>(wizard, "chkTuesday").Checked = true;
+            Click(wizard, "btnBack");
+            Click(wizard, "btnNext");
+            Assert.True(task.IsValid());
+
+            System.Windows.Forms.Timer dialogWatch = new System.Windows.Forms.Timer { Interval = 100 };
+            dialogWatch.Tick += (sender, e) =>
+            {
+                Credentials dialog = Application.OpenForms.OfType<Credentials>().FirstOrDefault();
+                if (dialog != null && dialog.Visible)
+                {
+                    dialogWatch.Stop();
+                    answerCredentials(dialog);
+                }
+            };
+            if (answerCredentials != null)
+                dialogWatch.Start();
+            Click(wizard, "btnEnd");
+            dialogWatch.Dispose();
+
+            SynchronizationContext.SetSynchronizationContext(testContext);
+            return wizard;
+        }
+
         [Fact]
         public async Task NewTaskWalkedThroughTheFourTabsIsSavedAndRuns()
         {
@@ -41,50 +97,36 @@ namespace MIVADOR.Tests
             string target = TestFolders.Create();
             Model.Task task = new Model.Task { strName = "wizard" };
 
-            // The wizard's controls put in a context of their own for awaits on this thread, and
-            // here no message loop runs it.
-            SynchronizationContext testContext = SynchronizationContext.Current;
-            // Finish closes the wizard.
-            TaskWizard wizard = new TaskWizard(ref task);
-            {
-                wizard.Show();
-                Application.DoEvents();
-
-                Click(wizard, "btnAddSource");
-                TextBox row = (TextBox)Control<ListViewEx>(wizard, "listViewSource").GetEmbeddedControl(0, 0);
-                row.Text = source;
-                Leave(wizard, row);
-                Assert.True(Control<Button>(wizard, "btnNext").Enabled);
-                Click(wizard, "btnNext");
-
-                TextBox targetPath = Control<TextBox>(wizard, "tbTargetPath");
-                targetPath.Text = target;
-                Leave(wizard, targetPath);
-                Assert.Equal(target.Substring(1), Control<TextBox>(wizard, "tbSubFolder").Text);
-                Click(wizard, "btnNext");
-
-                Control<RadioButton>(wizard, "rdbtnAddSource").Checked = true;
-                Click(wizard, "btnNext");
-
-                Control<RadioButton>(wizard, "rdBtnWeekly").Checked = true;
-                Control<CheckBox>(wizard, "chkTuesday").Checked = true;
-                Click(wizard, "btnBack");
-                Click(wizard, "btnNext");
-
-                Assert.True(task.IsValid());
-                Click(wizard, "btnEnd");
-                Assert.Equal(DialogResult.OK, wizard.DialogResult);
-            }
-            SynchronizationContext.SetSynchronizationContext(testContext);
-
+            Assert.Equal(DialogResult.OK, Walk(task, source, target).DialogResult);
             Assert.Equal(new[] { source }, task.lCriterias);
             Assert.Equal(Model.Task.Instruction.AddInstruction, task.enInstruction);
             Assert.Equal(Model.Task.StartEvent.SchedulingWeekly, task.enStartEvent);
             Assert.Equal((ushort)Model.Task.Weekday.Weekday_Tuesday, task.usWeekday);
+            Assert.Null(task.strCryptedCredentials);
 
             MIVADOREngine.Instance.SaveTask(task);
             Assert.Equal(0u, await MIVADOREngine.Instance.RunTask(task));
             Assert.Equal("alpha", File.ReadAllText(Path.Combine(target, Path.GetFileName(source), "a.txt")));
+        }
+
+        [Fact]
+        public void FinishAsksForTheCredentialsOfANetworkSource()
+        {
+            Model.Task task = new Model.Task();
+            string asked = null;
+            TaskWizard wizard = Walk(task, @"\\server\share\docs\", TestFolders.Create(), dialog =>
+            {
+                asked = dialog.DeviceRequiresThatCredentials;
+                dialog.Controls.OfType<TextBox>().First().Text = "alice";
+                dialog.Controls.OfType<TextBox>().Last().Text = "s3cret";
+                dialog.AcceptButton.PerformClick();
+            });
+
+            Assert.Equal(DialogResult.OK, wizard.DialogResult);
+            Assert.Equal(@"\\server\share\docs\", asked);
+            MIVADOREngine.Instance.DecryptCredentials(task.strCryptedCredentials, out string user, out string password);
+            Assert.Equal("alice", user);
+            Assert.Equal("s3cret", password);
         }
     }
 }
