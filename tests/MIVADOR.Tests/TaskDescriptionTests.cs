@@ -68,13 +68,19 @@ namespace MIVADOR.Tests
             await description.Destination.ResultAsync;
             Assert.Equal(target, description.DestinationPath);
 
+            string newTarget = TestFolders.Create();
+            description.DestinationPath = newTarget;
+            await description.Destination.ResultAsync;
+
             description.AddComputerName = false;
             description.AddDriveLetter = true;
             description.PreCommand = "first\r\n\r\nsecond\r\n";
             description.StartEvent = TaskDescription.EStartEvent.SchedulingDaily;
             Model.Task daily = await description.CreateModelAsync();
             Assert.Same(saved, daily);
-            Assert.Equal(target.Substring(Path.GetPathRoot(target).Length), daily.strPathExtension);
+            Assert.True(MIVADOREngine.Instance.GetDeviceInformation(Path.GetPathRoot(newTarget), out string deviceId, out string deviceDescription, out ulong offset, out int flags));
+            Assert.Equal(deviceId, daily.deviceInfo.strDeviceId);
+            Assert.Equal(newTarget.Substring(Path.GetPathRoot(newTarget).Length), daily.strPathExtension);
             Assert.Equal(6, daily.usInstructionParameter);
             Assert.Equal(0, daily.usWeekday);
             Assert.Equal(new[] { "first", "second" }, daily.lPreCommands);
