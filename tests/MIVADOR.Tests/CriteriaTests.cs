@@ -31,6 +31,33 @@ namespace MIVADOR.Tests
             CriteriaInfo missingInfo = await missing.EvaluatingPathInfo.ResultAsync;
             Assert.False(missingInfo.Valid);
             Assert.Equal(Strings.IDS_CRITERIA_NOTFOUND, missingInfo.Info);
+
+            Criteria missingFolder = new Criteria(Path.Combine(folder, "missing", "a.txt"));
+            Assert.False((await missingFolder.EvaluatingPathInfo.ResultAsync).Valid);
+        }
+
+        [Fact]
+        public async Task ChangedPathKeepsTheNewestEvaluationAndLaterCredentials()
+        {
+            string large = TestFolders.Create();
+            for (int i = 0; i < 3000; i++)
+                File.WriteAllText(Path.Combine(large, i + ".txt"), "");
+            string small = Path.Combine(TestFolders.Create(), "a.txt");
+
+            Criteria criteria = new Criteria(large);
+            Task<CriteriaInfo> older = criteria.EvaluatingPathInfo.ResultAsync;
+            criteria.Path = small;
+            criteria.CredentialsUserName = "alice";
+            await older;
+            await criteria.EvaluatingPathInfo.ResultAsync;
+            Assert.Equal(small, criteria.PathUNC);
+            Assert.Equal("alice", criteria.CredentialsUserName);
+
+            criteria.CredentialsPassword.AppendChar('x');
+            Criteria clone = (Criteria)criteria.Clone();
+            clone.Path = large;
+            await clone.EvaluatingPathInfo.ResultAsync;
+            Assert.Equal(1, criteria.CredentialsPassword.Length);
         }
     }
 }

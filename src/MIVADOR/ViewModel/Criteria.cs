@@ -95,9 +95,12 @@ namespace MIVADOR.ViewModel
             get { return _path; }
             set {
                 SetProperty(ref _path, value);
+                // A new path drops the stored user name and password at once, so credentials
+                // must be set after Path, not before.
+                _credentialsUserName = string.Empty;
+                _credentialsPassword.Clear();
                 // Each assignment starts a new background evaluation; a running one is not
-                // cancelled, so the one that finishes last sets PathUNC and clears the
-                // credentials.
+                // cancelled, but only the evaluation of the current path sets PathUNC.
                 _evaluatingPathInfo.ResultAsync = Task.Run<CriteriaInfo>(() => { return EvaluatePath(value); });
             }
         }
@@ -146,9 +149,9 @@ namespace MIVADOR.ViewModel
             catch (Exception e)
             {
                 Logger.Error(e);
-                // Only a missing file marks the path as absent; other failures leave Exists true
-                // with zero bytes.
-                if (!String.IsNullOrEmpty(path) && e is FileNotFoundException)
+                // Only a missing file or folder marks the path as absent; other failures leave
+                // Exists true with zero bytes.
+                if (!String.IsNullOrEmpty(path) && (e is FileNotFoundException || e is DirectoryNotFoundException))
                     ret.Exists = false;
             }
             ret.Bytes = b;
@@ -159,6 +162,7 @@ namespace MIVADOR.ViewModel
         private CriteriaInfo EvaluatePath(string path)
         {
             CriteriaInfo ret = new CriteriaInfo();
+            string evaluatedPath = path;
             CriteriaInfo.PathInfo pathInfo = getBytes(ref path);
             string ltr = string.Empty;
             string rest = string.Empty;
@@ -184,11 +188,9 @@ namespace MIVADOR.ViewModel
                 }
             }
             ret.SetInfo(pathInfo.Bytes, pathInfo.Files);
-            // Every new evaluation drops the stored user name and password, so credentials must be
-            // set after Path, not before.
-            _credentialsUserName = string.Empty;
-            _credentialsPassword.Clear();
-            PathUNC = path;
+            // An older evaluation that finishes after a newer one leaves PathUNC to the newer.
+            if (evaluatedPath == _path)
+                PathUNC = path;
             ret.Valid = pathInfo.Exists;
             return ret;
         }
@@ -196,10 +198,10 @@ namespace MIVADOR.ViewModel
         #region Implementación ICloneable
         public object Clone()
         {
-            // The clone shares the same SecureString instance, so clearing one clears both.
+            // The clone gets its own copy of the password, so clearing one leaves the other.
             return new Criteria() { _path = this._path, _pathUNC = this._pathUNC,
                 _evaluatingPathInfo = (ObservableTask<CriteriaInfo>)(this._evaluatingPathInfo.Clone()), _credentialsUserName = this._credentialsUserName,
-                _credentialsPassword = this._credentialsPassword };
+                _credentialsPassword = this._credentialsPassword.Copy() };
         }
         #endregion
     }
