@@ -113,21 +113,21 @@ namespace MIVADOR
         {
             try
             {
-                // Creates the server object (the COM class unless MIVADOR_ENGINE_SERVER names
-                // another); a failure goes to the catch below, and no worker thread is started then.
-                EngineCOMServer = CreateEngineServer();
                 EngineCommunication = MIVADOREngineCommunication.Instance;
 
                 _engineThread = new Thread(EngineCall);
-                // This sets the UI culture of the thread building the singleton, not of the worker
-                // thread.
-                Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo(Globals.ReadFromRegistry(@"HKEY_LOCAL_MACHINE\SOFTWARE\O&O\O&O AutoBackup\6.0", "Language"));
                 // The worker runs in the multithreaded apartment so the COM object can be used
                 // from this thread.
                 _engineThread.SetApartmentState(ApartmentState.MTA);
                 // As a background thread it does not keep the process alive at exit.
                 _engineThread.IsBackground = true;
                 _engineThread.Start();
+                // Creates the server object (the COM class unless MIVADOR_ENGINE_SERVER names
+                // another) once the worker runs; after a failure here the calls fail until Restart.
+                EngineCOMServer = CreateEngineServer();
+                // This sets the UI culture of the thread building the singleton, not of the worker
+                // thread.
+                Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo(Globals.ReadFromRegistry(@"HKEY_LOCAL_MACHINE\SOFTWARE\O&O\O&O AutoBackup\6.0", "Language"));
             }
             catch (Exception ex)
             {
@@ -299,9 +299,8 @@ namespace MIVADOR
                                 catch (Exception ex)
                                 {
                                     Logger.Error(ex);
-                                    // After an exception EngineCallResult keeps its prior value,
-                                    // so the caller's success check decides whether this false is
-                                    // used.
+                                    // The exception marks the call as failed (see finally below),
+                                    // so the caller returns false without reading this value.
                                     Params.Result1 = false;
                                     Params.Exception = ex;
                                 }
@@ -672,11 +671,16 @@ namespace MIVADOR
                 catch (Exception ex)
                 {
                     Logger.Error(ex);
+                    // Modal, so the dialog runs a message loop of its own on this worker thread.
                     ThreadExceptionDialog d = new ThreadExceptionDialog(ex);
-                    d.Show();
+                    d.ShowDialog();
                 }
                 finally
                 {
+                    // A call that threw counts as failed, so the callers, which read only
+                    // EngineCallResult, do not take the preset results for success.
+                    if (Params.Exception != null)
+                        Params.EngineCallResult = (uint)Params.Exception.HResult;
                     // Setting the signal in finally is what releases the waiting caller; if a case
                     // path returned without it, the caller blocked in WaitAll would hang for good.
                     Params.EngineThreadSignal.Set();
@@ -1053,7 +1057,8 @@ namespace MIVADOR
         }
 
         /// <summary>
-        /// Any status the service returns is ignored; only exceptions are reported.
+        /// Any status the service returns is ignored; only exceptions, also those of the service
+        /// call, are logged and reported.
         /// </summary>
         public void DeleteTask(MIVADOR.Model.Task aTask)
         {
@@ -1067,6 +1072,8 @@ namespace MIVADOR
 
                 WaitHandle[] WaitHandles = new WaitHandle[] { Params.EngineThreadSignal };
                 WaitHandle.WaitAll(WaitHandles);
+                if (Params.Exception != null)
+                    throw Params.Exception;
             }
             catch (Exception ex)
             {
@@ -1106,22 +1113,23 @@ namespace MIVADOR
         }
 
         /// <summary>
-        /// Success here means the service returned non-empty source information.
+        /// Success here means the service reported success and returned non-empty source
+        /// information.
         /// </summary>
         public async Task<bool> SaveTaskAsync(MIVADOR.Model.Task aTask)
         {
             return await System.Threading.Tasks.Task.Run(() =>
             {
-                SaveTask(aTask);
-                return !string.IsNullOrEmpty(aTask.strSourceInformation);
+                return SaveTask(aTask) && !string.IsNullOrEmpty(aTask.strSourceInformation);
             });
         }
         /// <summary>
         /// Serializes the model into the request's TaskParameter; on success the task's source
-        /// information is updated in place.
+        /// information is updated in place and true is returned.
         /// </summary>
-        public void SaveTask(MIVADOR.Model.Task aTask)
+        public bool SaveTask(MIVADOR.Model.Task aTask)
         {
+            bool Result = false;
             System.Windows.Forms.Cursor.Current = Cursors.WaitCursor;
             try
             {
@@ -1137,6 +1145,7 @@ namespace MIVADOR
                 if (ERROR_SUCCESS == Params.EngineCallResult)
                 {
                     aTask.strSourceInformation = (String)Params.Result1;
+                    Result = true;
                 }
             }
             catch (Exception ex)
@@ -1149,6 +1158,8 @@ namespace MIVADOR
             {
                 System.Windows.Forms.Cursor.Current = Cursors.Default;
             }
+
+            return Result;
         }
 
         public async Task<MIVADOR.Model.Task.HotPlugDeviceInfo> IsRemovableDeviceAsync(String DeviceName)
@@ -1497,9 +1508,9 @@ namespace MIVADOR
                         calvalix.TaskResultData reportData;
                         GetTaskResult(taskId, session, i, out reportData);
                         reports[i] = reportData;
+                        ++currentReportsLoaded;
                         if (progress != null)
                             progress.Report(new WPFFramework.TaskProgress { Current = currentReportsLoaded, Maximum = numReportsToLoad });
-                        ++currentReportsLoaded;
                     }
                 }
                 // The session is closed after the loop so it does not stay open on the service

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.Threading.Tasks;
 using Xunit;
 
@@ -84,6 +85,44 @@ namespace MIVADOR.Tests
             int count = engine.GetTaskCount();
             engine.DeleteTask(task);
             Assert.Equal(count - 1, engine.GetTaskCount());
+        }
+
+        /// <summary>
+        /// The service refuses to save, and reading a task breaks off as a lost connection does.
+        /// </summary>
+        public class RefusingServer : EngineService.EngineServer, calvalix.MIVADOREngine
+        {
+            public new void GetTask(int iIndex, out calvalix.TaskData psTask, out uint pdwResult)
+            {
+                throw new COMException("The RPC server is unavailable.", unchecked((int)0x800706BA));
+            }
+
+            public new void SaveTask(ref calvalix.TaskData psTask, out string ppwszSourceInformation, out uint pdwResult)
+            {
+                ppwszSourceInformation = null;
+                pdwResult = 5;
+            }
+        }
+
+        [Fact]
+        public async Task FailedServiceCallsAreNotTakenForSuccess()
+        {
+            MIVADOREngine engine = MIVADOREngine.Instance;
+            Model.Task loaded = NewTask("loaded", TestFolders.Create(), "/data/a");
+            loaded.strSourceInformation = "loaded before";
+            string server = Environment.GetEnvironmentVariable("MIVADOR_ENGINE_SERVER");
+            Environment.SetEnvironmentVariable("MIVADOR_ENGINE_SERVER", typeof(RefusingServer).AssemblyQualifiedName);
+            try
+            {
+                engine.Restart();
+                Assert.False(engine.GetTask(0, out Model.Task read));
+                Assert.False(await engine.SaveTaskAsync(loaded));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("MIVADOR_ENGINE_SERVER", server);
+                engine.Restart();
+            }
         }
 
         [Fact]
