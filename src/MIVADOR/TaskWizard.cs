@@ -454,6 +454,10 @@ namespace MIVADOR {
     }
     private void rdbtnSync_CheckedChanged(object sender, EventArgs e)
     {
+      // Raised on uncheck too, when Copy or Add is chosen: only choosing Sync warns.
+      if (!rdbtnSync.Checked)
+        return;
+
       bool bCheckNotChecked = (theTask.usInstructionParameter & (UInt16)Task.InstructionParameters.ParameterComputerName) == 0; // Get State from ComutersName checkbox
       bool bDriveLetterNotChecked = (theTask.usInstructionParameter & (UInt16)Task.InstructionParameters.ParameterDriveLetter) == 0; // Get State from DriveLetter checkbox
       bool bUseSubFolderNotChecked = (theTask.usInstructionParameter & (UInt16)Task.InstructionParameters.ParameterUseSubFolder) == 0; // Get State from UseSubFolder checkbox
@@ -479,11 +483,11 @@ namespace MIVADOR {
           }
           strPath += strResource;
 
-          // Tries the resource name, then the name with 1, 2 and so on. If the name and name1
-          // exist, name2 is used. The loop stops at name999 and keeps that name.
-          if (File.Exists(strPath))
+          // Tries the resource name, then the name with 1, 2 and so on. If a file or folder of the
+          // name and of name1 exists, name2 is used. The loop stops at name999 and keeps that name.
+          if (File.Exists(strPath) || Directory.Exists(strPath))
           {
-            for (int i = 1; (i < 1000) && File.Exists(strPath); i++)
+            for (int i = 1; (i < 1000) && (File.Exists(strPath) || Directory.Exists(strPath)); i++)
             {
               strPath = theTask.deviceInfo.strDeviceId;
               if (strPath[strPath.Length - 1] != '\\')
@@ -1160,7 +1164,7 @@ namespace MIVADOR {
 
       try
       {
-        theTask.strTime = dtiPickStartTime.Value.ToString("HH:mm:ss");
+        theTask.strTime = dtiPickStartTime.Value.ToString("HH:mm:ss", CultureInfo.InvariantCulture);
       }
       catch
       {

@@ -110,6 +110,47 @@ namespace MIVADOR.Tests
         }
 
         [Fact]
+        public void SyncIntoTheTargetRootWarnsOnceAndTakesAFreeSubFolder()
+        {
+            string device = TestFolders.Create();
+            string name = Properties.Resources.IDS_AUTOMATICFOLDEREXTENSIONNAME;
+            Directory.CreateDirectory(Path.Combine(device, name));
+            Model.Task task = new Model.Task { enInstruction = Model.Task.Instruction.CopyInstruction };
+            task.deviceInfo.strDeviceId = device;
+
+            SynchronizationContext testContext = SynchronizationContext.Current;
+            TaskWizard wizard = new TaskWizard(ref task);
+            wizard.Show();
+            Application.DoEvents();
+            Control<TabControl>(wizard, "tabControl").SelectedIndex = 2;
+            Application.DoEvents();
+
+            int warnings = 0;
+            DialogResult answer = DialogResult.No;
+            System.Windows.Forms.Timer watch = new System.Windows.Forms.Timer { Interval = 100 };
+            watch.Tick += (sender, e) =>
+            {
+                foreach (Form box in Application.OpenForms.OfType<Form>().Where(form => form.Modal && form.Visible && form != wizard).ToList())
+                {
+                    warnings++;
+                    box.DialogResult = answer;
+                }
+            };
+            watch.Start();
+            Control<RadioButton>(wizard, "rdbtnSync").Checked = true;
+            Control<RadioButton>(wizard, "rdbtnCopy").Checked = true;
+            Assert.Equal(1, warnings);
+            answer = DialogResult.Yes;
+            Control<RadioButton>(wizard, "rdbtnSync").Checked = true;
+            watch.Dispose();
+            wizard.Close();
+            SynchronizationContext.SetSynchronizationContext(testContext);
+
+            Assert.Equal(2, warnings);
+            Assert.Equal(name + "1", task.strPathExtension);
+        }
+
+        [Fact]
         public void FinishAsksForTheCredentialsOfANetworkSource()
         {
             Model.Task task = new Model.Task();
