@@ -50,6 +50,8 @@ namespace MIVADOR
         {
             InitializeComponent();
             WaitTimer.Elapsed += new ElapsedEventHandler(Progress);
+            // Elapsed is raised on the dialog's thread, where the picture may be changed.
+            WaitTimer.SynchronizingObject = this;
             WaitTimer.Interval = 60; // 60ms: 9 pictures -> about half a second
             WaitTimer.Enabled = true;
             CancelEngineProcessing = WaitForMIVADOREngine;
@@ -127,6 +129,7 @@ namespace MIVADOR
             this.ShowInTaskbar = false;
             this.FormClosing += new FormClosingEventHandler(OnFormClosing);
             this.Load += new System.EventHandler(OnLoad);
+            this.Load += new System.EventHandler(WaitDialog_Load);
             ((System.ComponentModel.ISupportInitialize)(this.pictureBoxWait)).EndInit();
             this.ResumeLayout(false);
             this.PerformLayout();
@@ -173,13 +176,14 @@ namespace MIVADOR
 
         /// <summary>
         /// Runs on the UI thread because the worker was started from the Shown handler. The dialog
-        /// closes with OK whether the work finished, threw or was cancelled, since e is not read.
+        /// closes with OK when the work finished, and with Abort when it threw or was cancelled.
         /// </summary>
         private void FormRunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             DialogResult = DialogResult.Abort;
             this.backgroundWorker.Dispose();
-            DialogResult = DialogResult.OK;
+            if (e.Error == null && !e.Cancelled)
+                DialogResult = DialogResult.OK;
             this.Close();
         }
 
