@@ -95,6 +95,11 @@ namespace MIVADOR.Tests
             Assert.Equal(Model.Task.StartEvent.NetShareEvent, netShare.enStartEvent);
             Assert.Equal(5, netShare.lDelay);
             Assert.Equal("", netShare.strDate);
+
+            // A source loaded with the task revalidates when its path is edited.
+            description.Criterias[0].Path = "";
+            Assert.False(await ValidWhenSettled(description));
+            Assert.False(description.ValidDetail[0].Result);
         }
     }
 }

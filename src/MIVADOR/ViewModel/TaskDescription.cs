@@ -563,6 +563,9 @@ namespace MIVADOR.ViewModel
 
                 Valid.ResultAsync = CheckValidity();
             };
+            // The criteria loaded from the model above get the same handler.
+            foreach (Criteria criteria in _criterias)
+                criteria.PropertyChanged += (object s, PropertyChangedEventArgs e) => Valid.ResultAsync = CheckValidity();
 
             // call at the end, since some validation depend on values, that are not set when constructor don't have ended
             Valid.ResultAsync = CheckValidity();
@@ -712,7 +715,7 @@ namespace MIVADOR.ViewModel
                 // through ModelConverter.StartTimeToViewModel, so both sides must agree on the
                 // format.
                 _model.strDate = StartTime.ToString("dd.MM.yyyy");
-                _model.strTime = StartTime.ToString("HH:mm:ss");
+                _model.strTime = StartTime.ToString("HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
                 _model.lDelay = 0;
             }
 
@@ -788,29 +791,34 @@ namespace MIVADOR.ViewModel
 
         /// <summary>
         /// Saving is refused while the task is invalid. The saving status is shown only around the
-        /// engine call and removed after it; an exception from the engine would leave it on
-        /// display.
+        /// engine call and removed after it, also when building the model or the engine call
+        /// throws.
         /// </summary>
         private async Task<bool> SaveAsync()
         {
             if (!await Valid.ResultAsync)
                 return false;
 
-            // Cleared before the model is built, so the task counts as existing from here on even
-            // if the engine later returns false.
-            _isNewInvalidTask = false;
             _taskStatus.PushStatus(_saveStatus);
+            try
+            {
+                var model = await CreateModelAsync();
 
-            var model = await CreateModelAsync();
+                Logger.Debug("Saving Now '" + Name + "'");
+                var result = await MIVADOREngine.Instance.SaveTaskAsync(model);
+                Logger.Debug("Saving Done '" + Name + "'");
 
-            Logger.Debug("Saving Now '" + Name + "'");
-            var result = await MIVADOREngine.Instance.SaveTaskAsync(model);
-            Logger.Debug("Saving Done '" + Name + "'");
-
-            _taskStatus.Model = model;
-            _taskStatus.RemoveStatus(_saveStatus);
-            _taskStatus.UpdateDefaultStatus();
-            return result;
+                // Cleared once the engine call has returned, so the task counts as existing from
+                // here on even if the engine returned false; an exception leaves it new.
+                _isNewInvalidTask = false;
+                _taskStatus.Model = model;
+                _taskStatus.UpdateDefaultStatus();
+                return result;
+            }
+            finally
+            {
+                _taskStatus.RemoveStatus(_saveStatus);
+            }
         }
         #endregion // Member "Save"
 
