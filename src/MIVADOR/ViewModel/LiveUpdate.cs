@@ -98,6 +98,7 @@ namespace MIVADOR.ViewModel
                 Process process = Process.Start(executableName, arguments);
                 process.WaitForExit();
                 int eurSuccessCode = process.ExitCode;
+                process.Dispose();
 
                 // The FAILURE bit wins over the availability bits. Exit code 3 returns false even
                 // though UPDATE_AVAILABLE is also set.
@@ -109,8 +110,9 @@ namespace MIVADOR.ViewModel
             catch (Exception e)
             {
                 Logger.Error(e);
+                // Modal: on a pool thread only a dialog's own message loop shows it.
                 var td = new ThreadExceptionDialog(e);
-                td.Show();
+                td.ShowDialog();
                 return false;
             }
         }
@@ -140,7 +142,7 @@ namespace MIVADOR.ViewModel
             {
                 Logger.Error(e);
                 var td = new ThreadExceptionDialog(e);
-                td.Show();
+                td.ShowDialog();
             }
         }
 
@@ -190,7 +192,7 @@ namespace MIVADOR.ViewModel
             {
                 Logger.Error(ex);
                 var td = new ThreadExceptionDialog(ex);
-                td.Show();
+                td.ShowDialog();
             }
         }
     }

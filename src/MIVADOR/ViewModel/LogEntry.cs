@@ -114,9 +114,9 @@ namespace MIVADOR.ViewModel
             set
             {
                 SetProperty(ref _timestamp, value, "Timestamp");
-                // Text and TimestampTime are derived from the timestamp, so bindings to them are
+                // Text and TimestampText are derived from the timestamp, so bindings to them are
                 // told to refresh as well.
-                OnPropertyChanged("TimestampTime");
+                OnPropertyChanged("TimestampText");
                 OnPropertyChanged("Text");
             }
         }
@@ -211,13 +211,11 @@ namespace MIVADOR.ViewModel
             {
                 IntPtr ptrBuffer = IntPtr.Zero;
 
-                // The FORMAT_MESSAGE_FROM_STRING value is combined into the language id argument,
-                // not into the flags argument. The current UI culture's LCID selects the language
-                // of the text.
+                // The current UI culture's LCID selects the language of the text.
                 FormatMessage(FORMAT_MESSAGE_ALLOCATE_BUFFER | FORMAT_MESSAGE_IGNORE_INSERTS | FORMAT_MESSAGE_FROM_HMODULE,
                     _NTdllHandle,
                     errorCode,
-                    (uint)(System.Threading.Thread.CurrentThread.CurrentUICulture.LCID | FORMAT_MESSAGE_FROM_STRING),
+                    (uint)System.Threading.Thread.CurrentThread.CurrentUICulture.LCID,
                     ref ptrBuffer,
                     0,
                     IntPtr.Zero);

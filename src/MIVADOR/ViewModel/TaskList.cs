@@ -189,9 +189,9 @@ namespace MIVADOR.ViewModel
                     SplitStatusMessage(message.MessageString, out taskNameEnd, out taskResultEnd);
 
                     // Success only when both the engine status and the result parsed from the
-                    // message are zero; Convert.ToInt32 throws on a non-numeric result part, and
-                    // yields 0 for a null one.
-                    if (message.ProcessingStatus == 0 && Convert.ToInt32(taskResultEnd) == 0)
+                    // message are zero; an empty result part counts as 0, and Convert.ToInt32
+                    // throws on a non-numeric one.
+                    if (message.ProcessingStatus == 0 && (string.IsNullOrEmpty(taskResultEnd) || Convert.ToInt32(taskResultEnd) == 0))
                     {
                         result.Error = 0;
                     }

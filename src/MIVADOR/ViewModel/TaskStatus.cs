@@ -410,9 +410,9 @@ namespace MIVADOR.ViewModel
 
                 case _StatusMessage.ProcessingEnd:
                 case _StatusMessage.SyncingEnd:
-                    // These end messages are treated as unexpected here and raise an exception
-                    // back to the engine communication caller.
-                    throw new Exception("Message not handled: " + _StatusMessage.ProcessingEnd.ToString());
+                    // These end messages change nothing shown here; they are only logged.
+                    Logger.Info("Message not handled: " + ((_StatusMessage)message.Reason).ToString());
+                    break;
 
                 // Handled as the end of a run: resets progress and flags, refreshes the default
                 // text and history, and removes the running status.
