@@ -1,9 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
-using calvalix;
 namespace calvalix
 {
-	// calvalix.ReportData
 	[StructLayout(LayoutKind.Sequential, Pack = 8)]
 	public struct ReportData
 	{
@@ -28,7 +26,6 @@ namespace calvalix
 		public TaskResultData sTaskResult;
 	}
 
-	// calvalix.StringListMapDataEntry
 	[StructLayout(LayoutKind.Sequential, Pack = 4)]
 	public struct StringListMapDataEntry
 	{
@@ -39,7 +36,6 @@ namespace calvalix
 		public string[] lValues;
 	}
 
-	// calvalix.TaskData
 	[StructLayout(LayoutKind.Sequential, Pack = 8)]
 	public struct TaskData
 	{
@@ -103,7 +99,6 @@ namespace calvalix
 		public string pwszTaskName;
 	}
 
-	// calvalix.TaskResultData
 	[StructLayout(LayoutKind.Sequential, Pack = 4)]
 	public struct TaskResultData
 	{
@@ -115,7 +110,6 @@ namespace calvalix
 		public uint dwResult;
 	}
 
-	// calvalix._SYSTEMTIME
 	[StructLayout(LayoutKind.Sequential, Pack = 2)]
 	public struct _SYSTEMTIME
 	{
@@ -136,14 +130,12 @@ namespace calvalix
 		public ushort wMilliseconds;
 	}
 
-	// calvalix._ICallbackEvent_CallbackEventHandler
 	/// <summary>
 	/// The handler of the service's Callback event; it takes the parameters of
 	/// _ICallbackEvent.Callback.
 	/// </summary>
 	public delegate void _ICallbackEvent_CallbackEventHandler(uint dwReason, uint dwProcessingStatus, string pwszMessageString, ref int pCallbackResult);
 
-	// calvalix.MIVADOREngine
 	/// <summary>
 	/// The service's interface. Every method reports its status in its last out parameter, except
 	/// RunTask, which hands back the run's result as its cookie.
@@ -194,7 +186,6 @@ namespace calvalix
 		event _ICallbackEvent_CallbackEventHandler Callback;
 	}
 
-	// calvalix._ICallbackEvent
 	[ComImport, Guid("6B32123B-51DA-40AD-B67E-FDA6240C5998")]
 	public interface _ICallbackEvent
 	{
@@ -206,7 +197,6 @@ namespace calvalix
 		void Callback([In] uint dwReason, [In] uint dwProcessingStatus, [In, MarshalAs(UnmanagedType.BStr)] string pwszMessageString, [In, Out] ref int pCallbackResult);
 	}
 
-	// calvalix._StatusMessage
 	public enum _StatusMessage
 	{
 		ShouldBeCanceled = 1,
