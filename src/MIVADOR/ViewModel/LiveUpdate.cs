@@ -36,9 +36,8 @@ namespace MIVADOR.ViewModel
         {
             string baseKey = "HKEY_LOCAL_MACHINE\\" + Constants.IDS_BASE_REGKEY;
             string editionName = Globals.ReadFromRegistry(baseKey + "\\" + Constants.IDS_PRODUCT_GUID, Constants.IDS_EDITION_REGKEY);
-            // The version is fixed in code, not read from the registry. It must be changed by hand
-            // for each release.
-            string version = "6" + @"." + "1" + @"." + "135";
+            // The version is the one compiled into the program, not read from the registry.
+            string version = Version.VER_MIVADOR_MAJOR_STR + "." + Version.VER_MIVADOR_MINOR_STR + "." + Version.VER_MIVADOR_BUILD_STR;
             string language = Globals.ReadFromRegistry(@"HKEY_LOCAL_MACHINE\SOFTWARE\O&O\O&O AutoBackup\6.0", "Language");
             string affiliate = Globals.ReadFromRegistry(baseKey, "AffiliateID");
             // The result starts with a space so it can be appended straight after other arguments.
