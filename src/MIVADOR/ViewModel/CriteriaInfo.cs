@@ -70,53 +70,47 @@ namespace MIVADOR.ViewModel
             // Zero or negative sizes show the size-unknown text; the file count may still follow.
             if (bytes > 0)
             {
-                ulong symbolsCount = (ulong)bytes;
-                _criteriaSizeInfo = "";
+                ulong byteCount = (ulong)bytes;
 
                 // Units are binary, 1024 per step, checked from largest down.
-                if (symbolsCount >= (1024UL * 1024 * 1024 * 1024))
+                if (byteCount >= (1024UL * 1024 * 1024 * 1024))
                 {
-                    ulong exp = symbolsCount / (1024UL * 1024 * 1024 * 1024);
-                    ulong rest = (symbolsCount - (exp * (1024UL * 1024 * 1024 * 1024)));
+                    ulong tb = byteCount / (1024UL * 1024 * 1024 * 1024);
+                    ulong rest = (byteCount - (tb * (1024UL * 1024 * 1024 * 1024)));
                     // Whole and fractional parts are split so the division stays exact, e.g. 1.5
-                    // TB gives exp 1 and rest 2^39, so 1.5.
-                    double val5 = ((double)exp + ((double)rest / (1024.0 * 1024 * 1024 * 1024)));
+                    // TB gives tb 1 and rest 2^39, so 1.5.
+                    double terabytes = tb + rest / (1024.0 * 1024 * 1024 * 1024);
 
                     // "##.##" drops trailing zeros, so an exact 2 TB shows "2 TB".
-                    string txt1 = val5.ToString("##.##") + " TB";
-                    _criteriaSizeInfo = txt1;
+                    _criteriaSizeInfo = terabytes.ToString("##.##") + " TB";
                 }
                 else
-                    if (symbolsCount >= (1024 * 1024 * 1024))
+                    if (byteCount >= (1024 * 1024 * 1024))
                     {
-                        ulong gb = symbolsCount / (1024 * 1024 * 1024);
-                        ulong rest = (symbolsCount - (gb * (1024 * 1024 * 1024)));
-                        double val3 = ((double)gb + ((double)rest / (1024 * 1024 * 1024)));
+                        ulong gb = byteCount / (1024 * 1024 * 1024);
+                        ulong rest = (byteCount - (gb * (1024 * 1024 * 1024)));
+                        double gigabytes = ((double)gb + ((double)rest / (1024 * 1024 * 1024)));
 
-                        string txt1 = val3.ToString("##.##") + " GB";
-                        _criteriaSizeInfo = txt1;
+                        _criteriaSizeInfo = gigabytes.ToString("##.##") + " GB";
                     }
                     else
-                        if (symbolsCount >= (1024 * 1024))
+                        if (byteCount >= (1024 * 1024))
                         {
                             // MB and KB are truncated, e.g. 1,572,864 bytes shows "1 MB" not 1.5.
-                            ulong mb = symbolsCount / (1024 * 1024);
+                            ulong mb = byteCount / (1024 * 1024);
 
-                            string txt1 = mb.ToString() + " MB";
-                            _criteriaSizeInfo = txt1;
+                            _criteriaSizeInfo = mb.ToString() + " MB";
                         }
                         else
-                            if (symbolsCount >= 1024)
+                            if (byteCount >= 1024)
                             {
-                                ulong kb = symbolsCount / 1024;
+                                ulong kb = byteCount / 1024;
 
-                                string txt1 = kb.ToString() + " KB";
-                                _criteriaSizeInfo = txt1;
+                                _criteriaSizeInfo = kb.ToString() + " KB";
                             }
                             else
                             {
-                                string txt1 = symbolsCount.ToString() + " Bytes";
-                                _criteriaSizeInfo = txt1;
+                                _criteriaSizeInfo = byteCount.ToString() + " Bytes";
                             }
               }
             else
