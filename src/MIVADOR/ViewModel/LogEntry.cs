@@ -187,8 +187,7 @@ namespace MIVADOR.ViewModel
             string resourceKey = "IDS_ERROR_" + errorCodeText;
             try
             {
-                string message = ErrorCodes.ResourceManager.GetString(resourceKey);
-                return message;
+                return ErrorCodes.ResourceManager.GetString(resourceKey);
             }
             catch
             {
@@ -245,8 +244,8 @@ namespace MIVADOR.ViewModel
 
                 // A result of zero means success. Any other value is treated as an error code.
                 logEntry.EntryType = data.dwResult == 0 ? LogEntryType.Success : LogEntryType.Error;
-                logEntry.Timestamp = new DateTime((int)systemTime.wYear, (int)systemTime.wMonth,
-                    (int)systemTime.wDay, (int)systemTime.wHour, (int)systemTime.wMinute, (int)systemTime.wSecond);
+                logEntry.Timestamp = new DateTime(systemTime.wYear, systemTime.wMonth,
+                    systemTime.wDay, systemTime.wHour, systemTime.wMinute, systemTime.wSecond);
                 if (data.dwResult == 0)
                     logEntry.Message = Strings.IDS_BACKUP_SUCCESSFUL;
                 else
