@@ -295,7 +295,7 @@ namespace MIVADOR.ViewModel
 
 
             // now disable
-            usWeekday &= (ushort)~(ushort)weekday;
+            usWeekday &= (ushort)~weekday;
         }
         #endregion //Property "TriggerMonday", "TriggerTuesday", "TriggerWednesday", "TriggerThursday", "TriggerFriday", "TriggerSaturday", "TriggerSunday"
 
@@ -483,20 +483,20 @@ namespace MIVADOR.ViewModel
             // Bit layout of usWeekday as read here: Sunday=1, Monday=2, Tuesday=4, Wednesday=8,
             // Thursday=16, Friday=32, Saturday=64. The raw value is copied to _usWeekday too, so
             // bits outside these seven survive a save.
-            _triggerSunday    = !(0 == (1  & model.usWeekday));
-            _triggerMonday    = !(0 == (2  & model.usWeekday));
-            _triggerTuesday   = !(0 == (4  & model.usWeekday));
-            _triggerWednesday = !(0 == (8  & model.usWeekday));
-            _triggerThursday  = !(0 == (16 & model.usWeekday));
-            _triggerFriday    = !(0 == (32 & model.usWeekday));
-            _triggerSaturday  = !(0 == (64 & model.usWeekday));
+            _triggerSunday    = !(0 == ((ushort)Model.Task.Weekday.Weekday_Sunday    & model.usWeekday));
+            _triggerMonday    = !(0 == ((ushort)Model.Task.Weekday.Weekday_Monday    & model.usWeekday));
+            _triggerTuesday   = !(0 == ((ushort)Model.Task.Weekday.Weekday_Tuesday   & model.usWeekday));
+            _triggerWednesday = !(0 == ((ushort)Model.Task.Weekday.Weekday_Wednesday & model.usWeekday));
+            _triggerThursday  = !(0 == ((ushort)Model.Task.Weekday.Weekday_Thursday  & model.usWeekday));
+            _triggerFriday    = !(0 == ((ushort)Model.Task.Weekday.Weekday_Friday    & model.usWeekday));
+            _triggerSaturday  = !(0 == ((ushort)Model.Task.Weekday.Weekday_Saturday  & model.usWeekday));
 
             _iSettings = model.iSettings;
-            _settingsStartWhenAvailable = !(0 == (1 & model.iSettings));
+            _settingsStartWhenAvailable = !(0 == ((int)Model.Task.TaskSettings.StartWhenAvailable & model.iSettings));
 
             // PARAMETER 1
-            _addComputerName = 0 != (1 & model.usInstructionParameter);
-            _addDriveLetter = 0 != (4 & model.usInstructionParameter);
+            _addComputerName = 0 != ((ushort)Model.Task.InstructionParameters.ParameterComputerName & model.usInstructionParameter);
+            _addDriveLetter = 0 != ((ushort)Model.Task.InstructionParameters.ParameterDriveLetter & model.usInstructionParameter);
             // Each command is followed by CRLF, so for example ["a","b"] becomes "a\r\nb\r\n" for
             // the multi-line text box.
             _preCommand = model.lPreCommands.Aggregate(string.Empty, (current, next) => current + next + "\r\n");
@@ -543,10 +543,10 @@ namespace MIVADOR.ViewModel
                         // information with its own message; earlier entries with the same code
                         // keep the normal mapping.
                         if (index == results.Length - 1
-                            && results[index].dwResult == 3221226048)
+                            && results[index].dwResult == 0xC0000240)
                         {
                             entry.EntryType = LogEntry.LogEntryType.Information;
-                            entry.Message = MIVADOR.Resources.ErrorCodes.IDS_ERROR_C0000240_2;
+                            entry.Message = ErrorCodes.IDS_ERROR_C0000240_2;
                         }
                         coll.Add(entry);
                     }
@@ -665,16 +665,16 @@ namespace MIVADOR.ViewModel
             _model.strCryptedCredentials = destinationInfo.CryptedCredentials;
 
             #region Instruction Parameter
-            // Bit 0x0002 mirrors whether the destination carries an extension path: set when
-            // ExtensionPath is non-empty, cleared (mask 0xFFFD) when it is null or empty. Other
-            // bits are left as they were.
+            // The sub folder bit mirrors whether the destination carries an extension path: set
+            // when ExtensionPath is non-empty, cleared when it is null or empty. Other bits are
+            // left as they were.
             if (string.IsNullOrEmpty(destinationInfo.ExtensionPath))
             {
-                _model.usInstructionParameter &= Decimal.ToUInt16(0xFFFD);
+                _model.usInstructionParameter &= (ushort)~Model.Task.InstructionParameters.ParameterUseSubFolder;
             }
             else
             {
-                _model.usInstructionParameter |= 0x0002;
+                _model.usInstructionParameter |= (ushort)Model.Task.InstructionParameters.ParameterUseSubFolder;
             }
             #endregion
 
@@ -739,7 +739,7 @@ namespace MIVADOR.ViewModel
             // copied, so each path is read after its evaluation completes.
             foreach (var criteria in _criterias)
             {
-                var criteriaInfo = await criteria.EvaluatingPathInfo.ResultAsync;
+                await criteria.EvaluatingPathInfo.ResultAsync;
             }
             //bulk
             _model.lCriterias.AddRange(_criterias.Select(criteria => criteria.PathUNC));
@@ -747,24 +747,23 @@ namespace MIVADOR.ViewModel
 
 
             #region TaskParameter
-            // Bit 0x0004 is the drive-letter option and bit 0x0001 the computer-name option,
-            // matching how the constructor reads them back. XOR with 0xFFFF gives the clearing
-            // mask, e.g. 0xFFFF ^ 0x04 = 0xFFFB.
+            // The drive-letter and computer-name options, matching how the constructor reads them
+            // back. XOR with 0xFFFF gives the clearing mask, e.g. 0xFFFF ^ 0x04 = 0xFFFB.
             if (AddDriveLetter)
             {
-                _model.usInstructionParameter |= 0x004;
+                _model.usInstructionParameter |= (ushort)Model.Task.InstructionParameters.ParameterDriveLetter;
             }
             else
             {
-                _model.usInstructionParameter = (ushort)((0xFFFF ^ 0x04) & _model.usInstructionParameter);
+                _model.usInstructionParameter = (ushort)((0xFFFF ^ (ushort)Model.Task.InstructionParameters.ParameterDriveLetter) & _model.usInstructionParameter);
             }
             if (AddComputerName)
             {
-                _model.usInstructionParameter |= 0x001;
+                _model.usInstructionParameter |= (ushort)Model.Task.InstructionParameters.ParameterComputerName;
             }
             else
             {
-                _model.usInstructionParameter = (ushort)((0xFFFF ^ 0x01) & _model.usInstructionParameter);
+                _model.usInstructionParameter = (ushort)((0xFFFF ^ (ushort)Model.Task.InstructionParameters.ParameterComputerName) & _model.usInstructionParameter);
             }
             #endregion //TaskParameter
 
