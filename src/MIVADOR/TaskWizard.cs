@@ -333,7 +333,7 @@ namespace MIVADOR {
           }
           if (strCommand != null)
           {
-            tbPreCmds.Text += (string)strCommand;
+            tbPreCmds.Text += strCommand;
             newLine = true;
           }
         }
@@ -348,7 +348,7 @@ namespace MIVADOR {
           }
           if (strCommand != null)
           {
-            tbPostCmds.Text += (string)strCommand;
+            tbPostCmds.Text += strCommand;
             newLine = true;
           }
         }
@@ -674,9 +674,9 @@ namespace MIVADOR {
 
       // new row
       //
-      ListViewItem item1 = new ListViewItem("");
+      ListViewItem item = new ListViewItem("");
       // The item must exist before a control can be embedded in row nRow.
-      listViewSource.Items.AddRange(new ListViewItem[] { item1 });
+      listViewSource.Items.AddRange(new ListViewItem[] { item });
       nRow = listViewSource.Items.Count - 1;
 
       // textbox in the first column
@@ -874,7 +874,7 @@ namespace MIVADOR {
 
 
       UInt64 ulDeviceOffset;
-      bool needCredentials = false;
+      bool isLocalTarget = false;
 
       // Only if the tbTargetPath.Text-Input changed, we have to make some things here.
 
@@ -884,33 +884,33 @@ namespace MIVADOR {
         //
         try
         {
-          // needCredentials here means the host resolves to a loopback or local address. Text that
+          // The target is local when its host resolves to a loopback or local address. Text that
           // is not a valid URI, or a failed DNS lookup, leaves it false.
-          Uri _path = new Uri(tbTargetPath.Text);
+          Uri targetUri = new Uri(tbTargetPath.Text);
 
           // Dns.GetHostAddress-Overload. returns vals of Name and IP when passer w. hostname,
           // returns vals of IP when passed w. an IP-address.
           //
-          System.Net.IPAddress[] addr1 = System.Net.Dns.GetHostAddresses( _path.Host );
-          System.Net.IPAddress[] addr2 = System.Net.Dns.GetHostAddresses( System.Net.Dns.GetHostName() );
+          System.Net.IPAddress[] hostAddresses = System.Net.Dns.GetHostAddresses( targetUri.Host );
+          System.Net.IPAddress[] localAddresses = System.Net.Dns.GetHostAddresses( System.Net.Dns.GetHostName() );
 
-          foreach(System.Net.IPAddress addr1Iterator in addr1 )
+          foreach(System.Net.IPAddress hostAddress in hostAddresses )
           {
-            if ( System.Net.IPAddress.IsLoopback(addr1Iterator) )
+            if ( System.Net.IPAddress.IsLoopback(hostAddress) )
             {
-              needCredentials = true;
+              isLocalTarget = true;
               break;
             }
 
-            foreach(System.Net.IPAddress addr2Iterator in addr2 )
+            foreach(System.Net.IPAddress localAddress in localAddresses )
             {
-              if ( addr1Iterator.Equals(addr2Iterator) )
+              if ( hostAddress.Equals(localAddress) )
               {
-                needCredentials = true;
+                isLocalTarget = true;
                 break;
               }
             }
-            if (needCredentials)
+            if (isLocalTarget)
             {
               break;
             }
@@ -925,7 +925,7 @@ namespace MIVADOR {
       {
         // Process the path only if the target is located on this computer
         //
-        if (needCredentials)
+        if (isLocalTarget)
         {
           string tmpTargetPath = tbTargetPath.Text;
           if (tmpTargetPath.Length > 0)
