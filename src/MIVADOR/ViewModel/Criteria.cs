@@ -116,17 +116,17 @@ namespace MIVADOR.ViewModel
         /// <summary>
         /// May rewrite path; the caller continues with the normalised value.
         /// </summary>
-        private CriteriaInfo.PathInfo getBytes(ref string path)
+        private CriteriaInfo.PathInfo GetPathInfo(ref string path)
         {
             CriteriaInfo.PathInfo ret = new CriteriaInfo.PathInfo();
-            long b = 0, files = 0;
+            long bytes = 0, files = 0;
             ret.Exists = true;
             try
             {
                 if (path.Contains("*"))
                 {
                     //La cuenta total es de la ruta completa
-                    b = GetDirectorySize(path, out files);
+                    bytes = GetDirectorySize(path, out files);
                 }
                 else
                 {
@@ -137,12 +137,12 @@ namespace MIVADOR.ViewModel
                         // Directories get a trailing separator so GetDirectorySize and the root
                         // split below see a directory path.
                         path = path.EndsWith(System.IO.Path.DirectorySeparatorChar.ToString()) ? path : path + System.IO.Path.DirectorySeparatorChar;
-                        b = GetDirectorySize(path, out files);
+                        bytes = GetDirectorySize(path, out files);
                     }
                     else//File
                     {
                         FileInfo fi = new FileInfo(path);
-                        b = fi.Length;
+                        bytes = fi.Length;
                     }
                 }
             }
@@ -154,7 +154,7 @@ namespace MIVADOR.ViewModel
                 if (!String.IsNullOrEmpty(path) && (e is FileNotFoundException || e is DirectoryNotFoundException))
                     ret.Exists = false;
             }
-            ret.Bytes = b;
+            ret.Bytes = bytes;
             ret.Files = files;
             return ret;
         }
@@ -163,18 +163,18 @@ namespace MIVADOR.ViewModel
         {
             CriteriaInfo ret = new CriteriaInfo();
             string evaluatedPath = path;
-            CriteriaInfo.PathInfo pathInfo = getBytes(ref path);
-            string ltr = string.Empty;
+            CriteriaInfo.PathInfo pathInfo = GetPathInfo(ref path);
+            string root = string.Empty;
             string rest = string.Empty;
             if (path.Length > 0)
             {
                 try
                 {
-                    ltr = System.IO.Path.GetPathRoot(path);
-                    rest = path.Substring(ltr.Length);
+                    root = System.IO.Path.GetPathRoot(path);
+                    rest = path.Substring(root.Length);
                 }
                 catch { };
-                string drive = ltr;
+                string drive = root;
                 drive = drive.Replace(@"\", "");
                 //Si path es una ruta de red, o es una unidad de red mapeada se le pone la ruta completa en correspondiente
                 EnumResources enumResources = new EnumResources();

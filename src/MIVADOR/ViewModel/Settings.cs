@@ -116,17 +116,17 @@ namespace MIVADOR.ViewModel
         {     
             try
             {
-                string name = Globals.ReadFromRegistry(@"HKEY_LOCAL_MACHINE\SOFTWARE\O&O\O&O AutoBackup\6.0", MIVADOR_REG_LOG);
+                string strLog = Globals.ReadFromRegistry(@"HKEY_LOCAL_MACHINE\SOFTWARE\O&O\O&O AutoBackup\6.0", MIVADOR_REG_LOG);
                 // Any value that is present turns logging on, whatever number it holds.
-                Logging = !(string.IsNullOrEmpty(name));
+                Logging = !(string.IsNullOrEmpty(strLog));
 
                 string strTray = Globals.ReadFromRegistry(@"HKEY_LOCAL_MACHINE\SOFTWARE\O&O\O&O AutoBackup\6.0", MIVADOR_REG_NOTIFICATIONS);
                 // The fields are written directly, so no change notification is raised. A missing
                 // or invalid value resets the flag to false.
                 Boolean.TryParse(strTray, out _trayNotifications);
 
-                string strCTT = Globals.ReadFromRegistry(@"HKEY_LOCAL_MACHINE\SOFTWARE\O&O\O&O AutoBackup\6.0", MIVADOR_REG_CLOSETOTRAY);
-                Boolean.TryParse(strCTT, out _minimizeToTray);
+                string strCloseToTray = Globals.ReadFromRegistry(@"HKEY_LOCAL_MACHINE\SOFTWARE\O&O\O&O AutoBackup\6.0", MIVADOR_REG_CLOSETOTRAY);
+                Boolean.TryParse(strCloseToTray, out _minimizeToTray);
             }
             catch (Exception e)
             {

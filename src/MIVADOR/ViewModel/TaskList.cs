@@ -134,11 +134,11 @@ namespace MIVADOR.ViewModel
             {
                 if (string.IsNullOrEmpty(_taskInProgressSource) == false)
                 {
-                    foreach (TaskStatus task1 in _tasks.Where(task => task.Model != null) )
+                    foreach (TaskStatus taskStatus in _tasks.Where(task => task.Model != null) )
                     {
-                            if (_taskInProgressSource == task1.Model.strSourceInformation)
+                            if (_taskInProgressSource == taskStatus.Model.strSourceInformation)
                             {
-                                _taskInProgress.Value = task1;
+                                _taskInProgress.Value = taskStatus;
                                 break;
                             }
                     }
@@ -227,15 +227,15 @@ namespace MIVADOR.ViewModel
             }
             _refreshInProgress = true;
             Tasks.Clear();
-            Int32 count1 = MIVADOREngine.Instance.GetTaskCount();
+            Int32 taskCount = MIVADOREngine.Instance.GetTaskCount();
             // All tasks are fetched before any is added; null entries from the engine are skipped,
-            // so Tasks can hold fewer than count1 items.
-            Model.Task[] tasks = new Model.Task[count1];
-            for (int i = 0; i < count1; i++)
+            // so Tasks can hold fewer than taskCount items.
+            Model.Task[] tasks = new Model.Task[taskCount];
+            for (int i = 0; i < taskCount; i++)
             {
                 MIVADOREngine.Instance.GetTask(i, out tasks[i]);
             }
-            for (int i = 0; i < count1; i++)
+            for (int i = 0; i < taskCount; i++)
             {
                 if (tasks[i] != null)
                 {
