@@ -614,14 +614,13 @@ namespace MIVADOR
                             {
                                 try
                                 {
-                                    calvalix.TaskResultData TaskResultData = new calvalix.TaskResultData();
                                     Params.EngineCOMServer.FinishTaskResultSession((int)Params.Parameter1,
                                                                                     out Params.EngineCallResult);
                                     if (ERROR_SUCCESS == Params.EngineCallResult)
                                     {
                                         // The value stored here is a fresh empty object; the
                                         // caller does not read it.
-                                        Params.Result1 = TaskResultData;
+                                        Params.Result1 = new calvalix.TaskResultData();
                                     }
                                 }
                                 catch (Exception ex)
@@ -636,14 +635,13 @@ namespace MIVADOR
                             {
                                 try
                                 {
-                                    calvalix.TaskResultData Report = new calvalix.TaskResultData();
                                     Params.EngineCOMServer.DeleteReportsFromTask((Guid)Params.Parameter1,
                                                                                    out Params.EngineCallResult);
                                     if (ERROR_SUCCESS == Params.EngineCallResult)
                                     {
                                         // The value stored here is a fresh empty object; the
                                         // caller does not read it.
-                                        Params.Result1 = Report;
+                                        Params.Result1 = new calvalix.TaskResultData();
                                     }
                                 }
                                 catch (Exception ex)
@@ -1382,8 +1380,7 @@ namespace MIVADOR
         public int StartTaskResultSession(Guid TaskId, out int TaskResultCount)
         {
             int Session = -1;
-            int iTaskResultCount = 0;
-            TaskResultCount = iTaskResultCount;
+            TaskResultCount = 0;
 
             try
             {
