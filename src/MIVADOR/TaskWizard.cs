@@ -62,7 +62,7 @@ namespace MIVADOR {
       StartPosition = FormStartPosition.CenterScreen;
 
       // -1 means no tab has been left yet, so the first EnterSourceTab loads the rows.
-      PreviousSelectedIndex = -1;
+      PreviousSelectedIndex = (int)TaskSteps.None;
 
       // Only the display follows the user's culture; LeaveTriggerTab stores the value as
       // "HH:mm:ss".
@@ -114,19 +114,19 @@ namespace MIVADOR {
       // the base paint
       base.OnPaint(pe);
 
-      if (tabControl.SelectedIndex == 0)
+      if (tabControl.SelectedIndex == (int)TaskSteps.Source)
       {
         OnPaintSource(pe);
       }
-      else if (tabControl.SelectedIndex == 1)
+      else if (tabControl.SelectedIndex == (int)TaskSteps.Target)
       {
         OnPaintTarget(pe);
       }
-      else if (tabControl.SelectedIndex == 2)
+      else if (tabControl.SelectedIndex == (int)TaskSteps.Action)
       {
         OnPaintAction(pe);
       }
-      else if (tabControl.SelectedIndex == 3)
+      else if (tabControl.SelectedIndex == (int)TaskSteps.Trigger)
       {
         OnPaintTrigger(pe);
       }
@@ -281,11 +281,11 @@ namespace MIVADOR {
       btnNext.Enabled = true;
       btnCancel.Enabled = true;
 
-      if (tabControl.SelectedIndex == 0)
+      if (tabControl.SelectedIndex == (int)TaskSteps.Source)
       {
         btnBack.Enabled = false;
       }
-      else if (tabControl.SelectedIndex == 3)
+      else if (tabControl.SelectedIndex == (int)TaskSteps.Trigger)
       {
         btnNext.Enabled = false;
       }
@@ -522,7 +522,7 @@ namespace MIVADOR {
 
       // Rows are rebuilt from lCriterias only on the first visit or when arriving from another
       // tab.
-      if ( PreviousSelectedIndex != 0 )
+      if ( PreviousSelectedIndex != (int)TaskSteps.Source )
       {
         listViewSource.RemoveAll();
         foreach ( string strCriteria in theTask.lCriterias )
